@@ -1,0 +1,56 @@
+using UnityEngine;
+
+public class GroundTouch : MonoBehaviour
+{
+    GameObject _flag;
+    GameObject[] _factory;
+    float minimumDistanceFromFlag = 14.0f;
+ 
+    TacoVanMngr _tacoVanMngr;
+
+    float tmpDistance;
+
+    public bool touchesEnabled = false;
+
+    void Start()
+    {
+        _flag = GameObject.FindGameObjectWithTag("Flag");
+        _factory = GameObject.FindGameObjectsWithTag("GringoFactory");
+        _tacoVanMngr = GameObject.FindGameObjectWithTag("TacoVanManager").GetComponent<TacoVanMngr>();
+
+        if( Lvl.LevelInfos.currentLevel >= 4)
+        {
+            touchesEnabled = true;
+        }
+    }
+
+    /// <summary>
+    /// The hit must be more than 14 from the flag and from every factory. Example: 10 from the flag
+    /// and 20 from a factory gives a minimum of 10, which is rejected.
+    /// </summary>
+    public void OnTouch(Vector3 hit)
+    {
+        if( touchesEnabled &&
+            _tacoVanMngr != null &&
+            _tacoVanMngr.nextSpanIsTacoVan )
+        {
+            tmpDistance = Vector3.Distance(hit, _flag.transform.position );
+
+            for( int i = 0; i < _factory.Length; ++i )
+            {
+                tmpDistance = Mathf.Min( tmpDistance, Vector3.Distance( hit, _factory[i].transform.position ) );
+            }
+
+            if( tmpDistance > minimumDistanceFromFlag )
+            {
+                bool spawn = _tacoVanMngr.SpanNewTacoVan( hit );
+
+                if( spawn && Lvl.LevelInfos.currentLevel <= 6 )
+                {
+                    // Sent only up to level 6, to this object and its children.
+                    BroadcastMessage("TacoVanSpawned");
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace UltimatePooling
+{
+    /// <summary>
+    /// Verbosity, ordered from None up to Message.
+    /// </summary>
+    public enum LogLevel
+    {
+        None,
+        Error,
+        Warning,
+        Message
+    }
+}

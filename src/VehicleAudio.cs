@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Both Unity callbacks are empty, so this component adds no behaviour.
+/// </summary>
+public class VehicleAudio : MonoBehaviour {
+
+    void Start () {
+    }
+	
+	void Update () {
+    }
+}
