@@ -62,7 +62,7 @@ public class GringoAnimatorMngr : MonoBehaviour {
 
                 animator.SetBool("Die", true);
             }
-            else if (_mngr.state == GringoUpdate.GringoState.idling
+            else if (_mngr.state == GringoUpdate.GringoState.idle
                 || _mngr.state == GringoUpdate.GringoState.unemployed
                 || _mngr.state == GringoUpdate.GringoState.magnetized) {
 

@@ -43,7 +43,7 @@ public class InvasionTrumpetsMngr : MonoBehaviour
         Invoke("Hide",0.5f + audioDuration);
     }
 
-    public void InvasionStopped()
+    public void InvasionEnded()
     {
         _animator.Play("EndedInvasionAnim");
     }

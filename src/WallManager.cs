@@ -106,6 +106,7 @@ public class WallManager : MonoBehaviour {
         // Removing the last piece shows the wall-destroyed message and notifies MainManager.
         if (wallPieces.Count == 0)
         {
+            fullyDestroyed = true;
             _message.WallDestroyed();
             GetComponent<MainManager>().TheWallIsDestroyed();
             

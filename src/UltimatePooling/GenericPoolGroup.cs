@@ -41,7 +41,7 @@ namespace UltimatePooling
             go.transform.position = position;
             go.transform.rotation = rotation;
             go.SetActive(true);
-            if (type == PoolEventType.Broadcast)
+            if (type == PoolEventType.BroadcastMessage)
             {
                 // DontRequireReceiver lets objects without an OnSpawned handler receive the
                 // broadcast without an error.
@@ -67,7 +67,7 @@ namespace UltimatePooling
 
             // Receivers are notified before deactivation because neither BroadcastMessage nor
             // GetComponentsInChildren reaches inactive objects.
-            if (type == PoolEventType.Broadcast)
+            if (type == PoolEventType.BroadcastMessage)
             {
                 go.BroadcastMessage(PoolBehaviour.monoDespawnedEvent, this, SendMessageOptions.DontRequireReceiver);
             }

@@ -71,9 +71,9 @@ namespace UltimatePooling
 
         public static void log(string msg)
         {
-            // Levels are ordered, so Full also allows warnings and errors, while Errors allows
+            // Levels are ordered, so Message also allows warnings and errors, while Error allows
             // only errors.
-            if (UltimatePool.logLevel >= UltimatePool.LogLevel.Full)
+            if (UltimatePool.logLevel >= LogLevel.Message)
             {
                 Debug.Log(msg);
             }
@@ -81,7 +81,7 @@ namespace UltimatePooling
 
         public static void logWarning(string msg)
         {
-            if (UltimatePool.logLevel >= UltimatePool.LogLevel.Warnings)
+            if (UltimatePool.logLevel >= LogLevel.Warning)
             {
                 Debug.LogWarning(msg);
             }
@@ -89,7 +89,7 @@ namespace UltimatePooling
 
         public static void logError(string msg)
         {
-            if (UltimatePool.logLevel >= UltimatePool.LogLevel.Errors)
+            if (UltimatePool.logLevel >= LogLevel.Error)
             {
                 Debug.LogError(msg);
             }

@@ -1,0 +1,33 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts the host afresh on its own save file, as a player launching the game would.
+public abstract class GameTest : IDisposable
+{
+    protected readonly string prefs = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid() + ".prefs");
+    protected Play.Host host;
+
+    protected GameTest() { Restart(); }
+
+    protected void Restart()
+    {
+        PlayerPrefs.Save();
+        Debug.errorCount = 0;
+        UnityEngine.Random.InitState(7);
+        host = new Play.Host(prefs);
+    }
+
+    protected void Level(int n)
+    {
+        Lvl.LevelInfos.SetCurrentLevel(n);
+        Engine.LoadScene("LvlScene_" + n);
+        host.Wait(0.1f);
+    }
+
+    protected static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
+
+    public void Dispose() => File.Delete(prefs);
+}
