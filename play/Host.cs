@@ -14,7 +14,7 @@ namespace Play
     public class Host
     {
         public const string Help = "Commands: wait S | tap X Z | hold X Z S | press SX SY | move SX SY | release | " +
-            "button OBJECT METHOD [ARG] | key NAME | gui LABEL | wheel D | show | quit";
+            "button OBJECT METHOD [ARG] | key NAME | gui LABEL | wheel D | load SCENE | show | quit";
 
         public Host(string prefsPath)
         {
@@ -48,6 +48,7 @@ namespace Play
                     case "key": Key(rest); break;
                     case "gui": Engine.ClickGui(rest); Engine.Step(); Engine.Step(); break;
                     case "wheel": Engine.Scroll(F(w[1])); Engine.Step(); break;
+                    case "load": Load(rest); break;
                     case "show": Console.Write(Screen()); break;
                     case "quit": Engine.quitRequested = true; break;
                     default: Console.WriteLine(Help); break;
@@ -62,6 +63,13 @@ namespace Play
         }
 
         public void Wait(float seconds) => Engine.Run(seconds);
+
+        // Opens a scene, as the editor would.
+        public void Load(string scene)
+        {
+            Engine.LoadScene(scene);
+            Engine.Step();
+        }
 
         public static Vector2 ScreenOf(float x, float z)
         {

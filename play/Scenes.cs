@@ -34,6 +34,7 @@ namespace Play
             Engine.RegisterScene("Loading", Loading);
             Engine.RegisterScene("GameFinished", GameFinished);
             for (int n = 1; n <= Levels; n++) Engine.RegisterScene("LvlScene_" + n, Level);
+            Engine.RegisterScene("PoolDemo", PoolDemo);
         }
 
         static void Music()
