@@ -174,6 +174,9 @@ namespace Play
             {
                 var text = go.GetComponent<Text>();
                 if (text != null && text.enabled && Plain(text.text).Trim() != "") sb.AppendLine(go.name + ": " + Plain(text.text));
+                var image = go.GetComponent<Image>();
+                var sprite = image == null ? null : image.overrideSprite ?? image.sprite;
+                if (sprite != null && image.enabled && go.transform.root.gameObject.tag == "UI") sb.AppendLine(go.name + ": [" + sprite.name + "]");
                 var slider = go.GetComponent<Slider>();
                 if (slider != null && go.GetComponentInParent<Canvas>() != null && go.transform.root.gameObject.tag == "UI")
                     sb.AppendFormat(CultureInfo.InvariantCulture, "{0} bar: {1:0.##} of {2:0.##}\n", go.name, slider.value, slider.maxValue);

@@ -11,7 +11,7 @@ public class StreetMngr : MonoBehaviour
     public Transform _end;
     public float minSpeed = 4f;
     public float maxSpeed = 8f;
-    public float spawnEvery = 3f;
+    public float spawnEvery = 8f;
 
     float timer;
 

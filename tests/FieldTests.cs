@@ -7,12 +7,6 @@ public class FieldTests : GameTest
 {
     static AttackPoint[] Points() => Engine.SceneObjects.Select(g => g.GetComponent<AttackPoint>()).Where(p => p != null).ToArray();
 
-    GringoUpdate Send(float x, float z)
-    {
-        Assert.True(Get<MainManager>("Manager").SpanNewGringo(new Vector3(x, 0, z), false));
-        return Engine.SceneObjects.Select(g => g.GetComponent<GringoUpdate>()).Last(g => g != null);
-    }
-
     [Fact]
     public void AUnitAttacksTheNearestReachablePointUntilThePieceCollapses()
     {

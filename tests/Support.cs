@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using Xunit;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -29,5 +31,18 @@ public abstract class GameTest : IDisposable
 
     protected static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
-    public void Dispose() => File.Delete(prefs);
+    protected static GringoUpdate[] Units() => Engine.SceneObjects.Select(g => g.GetComponent<GringoUpdate>()).Where(g => g != null).ToArray();
+
+    // A unit sent the way a factory tap sends it.
+    protected static GringoUpdate Send(float x, float z)
+    {
+        Assert.True(Get<MainManager>("Manager").SpanNewGringo(new Vector3(x, 0, z), false));
+        return Units().Last();
+    }
+
+    public void Dispose()
+    {
+        File.Delete(prefs);
+        Assert.Equal(0, Debug.errorCount);
+    }
 }
