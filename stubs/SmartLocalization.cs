@@ -61,10 +61,7 @@ namespace SmartLocalization
                 .ToDictionary(d => (string)d.Attribute("name"), d => (string)d.Element("value"));
         }
 
-        public string GetTextValue(string key)
-        {
-            if (texts == null) ChangeLanguage(defaultLanguage);
-            return texts != null && texts.TryGetValue(key, out var v) ? v : null;
-        }
+        // Null until a language has been chosen, or for a key the language lacks.
+        public string GetTextValue(string key) => texts != null && texts.TryGetValue(key, out var v) ? v : null;
     }
 }
