@@ -37,7 +37,6 @@ namespace Play
             ground.Box(V(10, 0.1f, 10), V(0, -0.05f, 0));
             ground.Add<MeshRenderer>();
             ground.Add<GroundTouch>();
-            Listen(ground, level);
 
             var flag = Obj("Flag", at: FlagAt, tag: "Flag");
             flag.Box(V(1, 4, 1), V(0, 2, 0));
@@ -299,9 +298,13 @@ namespace Play
             hand.Add<TutorialHandMngr>();
             var first = UI("FirstLevelCompleted", tut).Hidden();
             var lvt = UI("LevelViewTip", tut).Hidden();
+            UI("OkButton", first).Picture("OK");
+            UI("OkButton", lvt).Picture("OK");
+            var ok = UI("OkButton", tut);
+            ok.Picture("OK");
             tut.Add<TutorialMngr>(t =>
             {
-                t._text = text; t._dialog = dialog; t._hand = hand; t._okButton = UI("OkButton", tut);
+                t._text = text; t._dialog = dialog; t._hand = hand; t._okButton = ok;
                 t._face = UI("Face", tut); t._background = UI("TutorialBackground", tut);
                 t._firstLevelCompleted = first; t._levelViewTip = lvt;
                 t._FCL_TextTitle = Label("Title", first); t._FLC_Text1 = Label("Text1", first); t._FLC_Text2 = Label("Text2", first);
@@ -338,6 +341,7 @@ namespace Play
             var notWatched = Label("AdNotWatched", dialog);
             notWatched.gameObject.SetActive(false);
             var ok = UI("OkButton", dialog).Hidden();
+            ok.Picture("OK");
             p.Add<AdvertisementManager>();
             p.Add<LevelCompletedPanelMngr>(m =>
             {

@@ -43,13 +43,8 @@ public class GroundTouch : MonoBehaviour
 
             if( tmpDistance > minimumDistanceFromFlag )
             {
-                bool spawn = _tacoVanMngr.SpanNewTacoVan( hit );
-
-                if( spawn && Lvl.LevelInfos.currentLevel <= 6 )
-                {
-                    // Sent only up to level 6, to this object and its children.
-                    BroadcastMessage("TacoVanSpawned");
-                }
+                // SpanNewTacoVan tells the tutorial itself that the van was placed.
+                _tacoVanMngr.SpanNewTacoVan( hit );
             }
         }
     }

@@ -15,15 +15,6 @@ public class PoolTests : GameTest
         cube = (GameObject)Resources.Load("DemoCube");
     }
 
-    static string Logged(Action a)
-    {
-        var log = new StringWriter();
-        var was = Console.Out;
-        Console.SetOut(log);
-        try { a(); } finally { Console.SetOut(was); }
-        return log.ToString();
-    }
-
     [Fact]
     public void TheDemoButtonsSpawnAndDespawnAndEveryReceiverHearsIt()
     {

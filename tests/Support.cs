@@ -33,6 +33,15 @@ public abstract class GameTest : IDisposable
 
     protected static GringoUpdate[] Units() => Engine.SceneObjects.Select(g => g.GetComponent<GringoUpdate>()).Where(g => g != null).ToArray();
 
+    protected static string Logged(Action a)
+    {
+        var log = new StringWriter();
+        var was = Console.Out;
+        Console.SetOut(log);
+        try { a(); } finally { Console.SetOut(was); }
+        return log.ToString();
+    }
+
     // A unit sent the way a factory tap sends it.
     protected static GringoUpdate Send(float x, float z)
     {

@@ -68,6 +68,7 @@ namespace UnityEngine
             Time.time = 0; Time.timeScale = 1; Time.deltaTime = FrameTime;
             Input.Reset(); NavMesh.Clear(); NavMesh.obstacles.Clear(); Physics.Reset();
             PlayerPrefs.Open(prefsPath);
+            Advertisements.Advertisement.SetTestResult(Advertisements.ShowResult.Failed);
         }
 
         public static void LoadScene(string name)
