@@ -368,7 +368,7 @@ namespace Play
             {
                 var car = Engine.MakePrefab(Obj(n, tag: "Vehicle", layer: "Vehicle"));
                 car.Add<Rigidbody>(r => r.isKinematic = true);
-                car.Box(n == "Car" ? V(1.8f, 1.4f, 3.5f) : V(2.2f, 2.5f, 5), V(0, 0.8f, 0));
+                car.Box(n == "Car" ? V(1.8f, 1.4f, 3.5f) : V(2.2f, 2.5f, 5), V(0, n == "Car" ? 0.6f : 1.15f, 0));
                 car.Add<NavMeshAgent>();
                 car.Sound(3).enabled = false;
                 Obj("Body", car).Add<MeshRenderer>();

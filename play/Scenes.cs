@@ -35,6 +35,7 @@ namespace Play
             Engine.RegisterScene("GameFinished", GameFinished);
             for (int n = 1; n <= Levels; n++) Engine.RegisterScene("LvlScene_" + n, Level);
             Engine.RegisterScene("PoolDemo", PoolDemo);
+            Engine.RegisterScene("Props", Props);
         }
 
         static void Music()
