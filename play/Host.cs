@@ -195,6 +195,10 @@ namespace Play
                 sb.AppendFormat(CultureInfo.InvariantCulture, "Taco van at {0}: life {1:0.#}\n", At(v.transform.position), v.life);
             foreach (var v in on.Select(g => g.GetComponent<VehicleMngr>()).Where(v => v != null && v.movementActivated))
                 sb.AppendLine("Vehicle " + v.name + " at " + At(v.transform.position));
+            foreach (var d in on.Select(g => g.GetComponent<open_door>()).Where(d => d != null))
+                sb.AppendFormat(CultureInfo.InvariantCulture, "Door {0}, turned {1:0}°\n", d.open ? "open" : "closed", d.transform.localRotation.eulerAngles.y);
+            foreach (var t in on.Where(g => g.GetComponent<TumbleweedMngr>() != null || g.tag == "Player"))
+                sb.AppendLine(t.name + " at " + At(t.transform.position));
             int n = 0;
             foreach (var u in on.Select(g => g.GetComponent<GringoUpdate>()).Where(u => u != null))
                 sb.AppendFormat(CultureInfo.InvariantCulture, "{0} {1}: {2}, life {3:0.#} of {4:0.#}, at {5}\n",
