@@ -151,6 +151,7 @@ namespace Play
         }
 
         static string At(Vector3 p) => string.Format(CultureInfo.InvariantCulture, "({0:0.#}, {1:0.#})", p.x, p.z);
+        static string Name(GameObject go) => go.name.Replace("(Clone)", "");
         static string Plain(string s) => Regex.Replace(s ?? "", "<[^>]*>", "");
 
         // UI that an animator moved off screen, or that it has not brought on yet, is not drawn.
@@ -173,13 +174,13 @@ namespace Play
             foreach (var go in on)
             {
                 var text = go.GetComponent<Text>();
-                if (text != null && text.enabled && Plain(text.text).Trim() != "") sb.AppendLine(go.name + ": " + Plain(text.text));
+                if (text != null && text.enabled && Plain(text.text).Trim() != "") sb.AppendLine(Name(go) + ": " + Plain(text.text));
                 var image = go.GetComponent<Image>();
                 var sprite = image == null ? null : image.overrideSprite ?? image.sprite;
-                if (sprite != null && image.enabled && go.transform.root.gameObject.tag == "UI") sb.AppendLine(go.name + ": [" + sprite.name + "]");
+                if (sprite != null && image.enabled && go.transform.root.gameObject.tag == "UI") sb.AppendLine(Name(go) + ": [" + sprite.name + "]");
                 var slider = go.GetComponent<Slider>();
                 if (slider != null && go.GetComponentInParent<Canvas>() != null && go.transform.root.gameObject.tag == "UI")
-                    sb.AppendFormat(CultureInfo.InvariantCulture, "{0} bar: {1:0.##} of {2:0.##}\n", go.name, slider.value, slider.maxValue);
+                    sb.AppendFormat(CultureInfo.InvariantCulture, "{0} bar: {1:0.##} of {2:0.##}\n", Name(go), slider.value, slider.maxValue);
             }
             foreach (var l in GUILayout.Drawn) sb.AppendLine("GUI: " + l);
             foreach (var b in on.Select(g => g.GetComponent<LevelIndicatorMngr>()).Where(b => b != null))
@@ -194,7 +195,7 @@ namespace Play
             foreach (var v in on.Select(g => g.GetComponent<MagnetMngr>()).Where(v => v != null))
                 sb.AppendFormat(CultureInfo.InvariantCulture, "Taco van at {0}: life {1:0.#}\n", At(v.transform.position), v.life);
             foreach (var v in on.Select(g => g.GetComponent<VehicleMngr>()).Where(v => v != null && v.movementActivated))
-                sb.AppendLine("Vehicle " + v.name + " at " + At(v.transform.position));
+                sb.AppendLine("Vehicle " + Name(v.gameObject) + " at " + At(v.transform.position));
             foreach (var d in on.Select(g => g.GetComponent<open_door>()).Where(d => d != null))
                 sb.AppendFormat(CultureInfo.InvariantCulture, "Door {0}, turned {1:0}°\n", d.open ? "open" : "closed", d.transform.localRotation.eulerAngles.y);
             foreach (var t in on.Where(g => g.GetComponent<TumbleweedMngr>() != null || g.tag == "Player"))

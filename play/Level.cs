@@ -263,7 +263,7 @@ namespace Play
             var off = Obj("Off", v).Sound();
             v.Add<MagnetMngr>(m =>
             {
-                m.rayOfAction = 6; m.maxLife = 10; m.mesh = mesh; m.effectCylinder = cylinder; m._adTransform = ad.transform;
+                m.rayOfAction = 6; m.maxLife = 6; m.mesh = mesh; m.effectCylinder = cylinder; m._adTransform = ad.transform;
                 m._activatedSound = on; m._deactivatedSound = off;
             });
             return v;

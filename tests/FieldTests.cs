@@ -16,8 +16,9 @@ public class FieldTests : GameTest
         Assert.Equal(GringoUpdate.GringoState.attackingWall, unit.state);
         Assert.True(Vector3.Distance(unit.transform.position, new Vector3(-12, 0, -0.5f)) < 1.2f);
         var piece = unit._attackedWallManager;
-        host.Wait(2);
-        Assert.True(piece.currentLife < 100 && piece.currentLife % 10 == 0);
+        host.Wait(3.5f);
+        Assert.True(piece.currentLife <= 70 && piece.currentLife % 10 == 0);
+        Assert.NotEqual(Color.green, piece._sliderFillImage.color);
         host.Wait(10);
         Assert.False(piece.alive);
         Assert.DoesNotContain(piece.gameObject, Get<WallManager>("Manager").GetNearestWallPiece(Vector3.zero));
@@ -59,6 +60,9 @@ public class FieldTests : GameTest
         host.Wait(6);
         Assert.True(near.life < near.maxLife);
         Assert.Equal(far.maxLife, far.life);
+        var bar = near.GetComponent<UnitHealthMngr>();
+        Assert.Equal(near.life, bar._healthSlider.value);
+        Assert.NotEqual(Color.green, bar._fillImage.color);
     }
 
     [Fact]

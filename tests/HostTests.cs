@@ -12,6 +12,10 @@ public class HostTests : GameTest
         host.Wait(3);
         Assert.Equal(0, Debug.errorCount);
         Assert.Equal(5, GameObject.FindGameObjectsWithTag("WallPiece").Length);
-        Assert.Contains("GringoText: 5", host.Screen());
+        string screen = host.Screen();
+        Assert.DoesNotContain("Terlingua", screen);
+        Assert.Contains("GringoText: 5", screen);
+        Assert.Contains("LuchadorText: 1", screen);
+        Assert.Contains("TacoVanText: 2", screen);
     }
 }

@@ -88,11 +88,46 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void GuardsShootATacoVanUntilItIsGone()
+    {
+        Level(9);
+        host.Button("TacoVanIndicator", "PrepareForTacoVanSpan", "false");
+        host.Tap(0, -2.5f);
+        var van = Engine.SceneObjects.Single(g => g.GetComponent<MagnetMngr>() != null).GetComponent<MagnetMngr>();
+        host.Wait(3);
+        Assert.True(van.life < van.maxLife);
+        host.Wait(12);
+        Assert.True(van == null);
+        Assert.False(Get<MainManager>("Manager").magnetActivated);
+    }
+
+    [Fact]
+    public void TheTrumpetsSoundForTheInvasionAndStopWithIt()
+    {
+        Level(6);
+        Send(-16, -3);
+        Get<WallPieceManager>("WallPiece1").Damage(100);
+        host.Wait(3);
+        host.Button("InvasionCommand", "OnTouch");
+        host.Wait(0.6f);
+        Assert.Contains("Trumpet1: [Trumpet blowing]", host.Screen());
+        host.Wait(1);
+        host.Button("InvasionCommand", "OnTouch");
+        Assert.Equal("EndedInvasionAnim", Get<Animator>("Trumpets").state);
+    }
+
+    [Fact]
     public void ALuchadorFightsTheNearestGuardItCanReach()
     {
         Level(9);
+        var stock = Get<LuchadorMngr>("LuchadorIndicator");
         host.Button("LuchadorIndicator", "PrepareForLuchadorSpan", "false");
+        host.Button("LuchadorIndicator", "PrepareForLuchadorSpan", "false");
+        Assert.False(stock.nextSpanIsLuchador);
+        host.Button("LuchadorIndicator", "PrepareForLuchadorSpan", "false");
+        Assert.Contains("LuchadorFace: [LuchadorFace]", host.Screen());
         host.Tap(10, -15);
+        Assert.Equal(2, stock.availableLuchadors);
         var luchador = Units().Single().GetComponent<LuchadorUpdate>();
         Assert.NotNull(luchador);
         host.Wait(2);

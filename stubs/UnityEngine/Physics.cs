@@ -49,14 +49,16 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity;
+        Vector3 _velocity;
         public bool isKinematic;
+        // Setting a velocity wakes the body, as in the engine.
+        public Vector3 velocity { get => _velocity; set { _velocity = value; sleeping = false; } }
         [NonSerialized] Vector3 force;
         [NonSerialized] internal bool sleeping;
         public void AddForce(Vector3 f) { force += f; sleeping = false; }
         public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z));
         public void MovePosition(Vector3 p) => transform.position = p;
-        public void Sleep() { sleeping = true; velocity = Vector3.zero; force = Vector3.zero; }
+        public void Sleep() { velocity = Vector3.zero; force = Vector3.zero; sleeping = true; }
 
         internal void Integrate(float dt)
         {
