@@ -199,7 +199,7 @@ namespace Play
             var enemy = g.Add<EnemyManager>(e =>
             {
                 e._gun = gun; e._bulletPrefab = bullet; e._fireTransform = fire.transform;
-                e.shootLayer = Mask("Gringo", "Magnet"); e.attackArea = 7; e.shootRate = 1.5f; e.shootDamage = 1; e.maxLife = 30;
+                e.shootLayer = Mask("Gringo", "Magnet"); e.attackArea = 7; e.shootRate = 2; e.shootDamage = 1; e.maxLife = 30;
                 e._shotgunCharge = charge; e._shotgunShoot = shot; e._scream = scream;
             });
             g.Add<EnemyHealthMngr>(h => { h._mainManager = enemy; h._healthSlider = slider; h._fillImage = fill; });
@@ -237,7 +237,7 @@ namespace Play
             var sounds = new[] { "Move", "Attack", "Die", "Dead", "Hit", "Punch" }.Select(n => Obj(n, u).Sound()).ToArray();
             var update = u.Add<GringoUpdate>(g =>
             {
-                g.maxLife = g.life = luchador ? 6 : 3; g.attackDamage = 10; g.maxSpeed = luchador ? 5 : 4;
+                g.maxLife = g.life = luchador ? 8 : 4; g.attackDamage = 10; g.maxSpeed = luchador ? 5 : 4;
                 g.destinationReachedDistance = 0.5f; g.safetyDestinationReachedDistance = 1.2f;
                 g.mexieTargetIndicatorPrefab = indicator; g._microMale = micro; g._deadParticle = dead; g._deadAudio = sounds[3];
             });
