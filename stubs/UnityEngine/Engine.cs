@@ -37,7 +37,6 @@ namespace UnityEngine
         public static void RegisterScene(string name, Action builder) => scenes[name] = builder;
         public static void RegisterResource(string name, Object asset) => resources[name] = asset;
         internal static Object LoadResource(string name) => resources.TryGetValue(name, out var o) ? o : null;
-        public static bool HasScene(string name) => scenes.ContainsKey(name);
         public static IEnumerable<GameObject> SceneObjects => objects.Where(o => o.activeInHierarchy);
         public static IEnumerable<GameObject> AllObjects => objects.ToArray();
 
@@ -50,7 +49,6 @@ namespace UnityEngine
 
         public static void SetWalkableArea(Vector3 min, Vector3 max) => NavMesh.SetArea(min, max);
         public static void SetPointer(Vector2 screen, bool down) => Input.SetPointer(screen, down);
-        public static void SetRightButton(bool down) => Input.SetRightButton(down);
         public static void PressKey(string key) => Input.PressKey(key);
         public static void PressButton(string name) => Input.PressButton(name);
         public static void Scroll(float amount) => Input.Scroll(amount);

@@ -44,7 +44,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        static bool down, wasDown, queuedDown, rightDown;
+        static bool down, wasDown, queuedDown;
         static Vector3 pointer, queuedPointer;
         static HashSet<string> keysQueued = new HashSet<string>(), keysDown = new HashSet<string>(), keysUp = new HashSet<string>();
         static HashSet<string> buttonsQueued = new HashSet<string>(), buttons = new HashSet<string>();
@@ -53,14 +53,13 @@ namespace UnityEngine
 
         // Host and test side: the state the next frame will see.
         internal static void SetPointer(Vector2 screen, bool isDown) { queuedPointer = screen; queuedDown = isDown; }
-        internal static void SetRightButton(bool isDown) => rightDown = isDown;
         internal static void PressKey(string key) => keysQueued.Add(key.ToLowerInvariant());
         internal static void PressButton(string name) => buttonsQueued.Add(name);
         internal static void Scroll(float amount) => wheelQueued += amount;
 
         internal static void Reset()
         {
-            down = wasDown = queuedDown = rightDown = false;
+            down = wasDown = queuedDown = false;
             keysQueued.Clear(); keysDown.Clear(); keysUp.Clear(); buttonsQueued.Clear(); buttons.Clear();
             hover = pressed = null; wheelQueued = 0;
         }
@@ -82,7 +81,7 @@ namespace UnityEngine
         public static int touchCount => down ? 1 : 0;
         public static Vector3 mousePosition => pointer;
         public static Vector2 mouseScrollDelta { get; private set; }
-        public static bool GetMouseButton(int b) => b == 0 ? down : b == 1 && rightDown;
+        public static bool GetMouseButton(int b) => b == 0 && down;
         public static bool GetMouseButtonDown(int b) => b == 0 && down && !wasDown;
         public static bool GetMouseButtonUp(int b) => b == 0 && !down && wasDown;
         public static bool GetKeyDown(string key) => keysDown.Contains(key.ToLowerInvariant());

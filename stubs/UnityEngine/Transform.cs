@@ -14,7 +14,6 @@ namespace UnityEngine
 
         public Transform parent { get => _parent; set => SetParent(value, true); }
         public Transform root => _parent == null ? this : _parent.root;
-        public int childCount => children.Count;
 
         internal Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
 
@@ -75,7 +74,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform GetChild(int i) => children[i];
 
         public void LookAt(Vector3 target)
         {
