@@ -22,11 +22,9 @@ namespace Play
 
         public static void Register()
         {
-            LayerMask.names = new string[32];
-            string[] layers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
+            Engine.SetLayerNames(new[] { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
                 "Ground", "Gringo", "Wall", "Enemy", "NavPathObstacles", "AttackPoint", "Vehicle", "EnemyVehicle",
-                "Magnet", "Bullet", "Factory", "TacoVan" };
-            layers.CopyTo(LayerMask.names, 0);
+                "Magnet", "Bullet", "Factory", "TacoVan" });
             foreach (var l in new[] { "Wall", "NavPathObstacles", "AttackPoint", "Ground", "Factory", "Bullet", "TacoVan" })
                 Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Bullet"), LayerMask.NameToLayer(l));
             mixer = new AudioMixer { name = "Mixer" };

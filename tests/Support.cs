@@ -17,7 +17,7 @@ public abstract class GameTest : IDisposable
     protected void Restart()
     {
         PlayerPrefs.Save();
-        Debug.errorCount = 0;
+        Engine.errors = 0;
         UnityEngine.Random.InitState(7);
         host = new Play.Host(prefs);
     }
@@ -52,6 +52,6 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         File.Delete(prefs);
-        Assert.Equal(0, Debug.errorCount);
+        Assert.Equal(0, Engine.errors);
     }
 }

@@ -31,6 +31,7 @@ namespace UnityEngine
         internal static float realTime;
         public static int frame { get; private set; }
         public static bool quitRequested;
+        public static int errors;
         public static string sceneName { get; private set; }
 
         // Host and test calls.
@@ -47,6 +48,7 @@ namespace UnityEngine
             return go;
         }
 
+        public static void SetLayerNames(string[] names) { LayerMask.names = new string[32]; names.CopyTo(LayerMask.names, 0); }
         public static void SetWalkableArea(Vector3 min, Vector3 max) => NavMesh.SetArea(min, max);
         public static void SetPointer(Vector2 screen, bool down) => Input.SetPointer(screen, down);
         public static void PressKey(string key) => Input.PressKey(key);

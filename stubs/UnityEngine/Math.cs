@@ -232,7 +232,7 @@ namespace UnityEngine
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
         // The project's layer names, a settings table the host fills in (index = layer number).
-        public static string[] names = new string[32];
+        internal static string[] names = new string[32];
         public static int NameToLayer(string name) => Array.IndexOf(names, name);
         public static int GetMask(params string[] layerNames)
         {
