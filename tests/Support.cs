@@ -17,7 +17,6 @@ public abstract class GameTest : IDisposable
     protected void Restart()
     {
         PlayerPrefs.Save();
-        Engine.errors = 0;
         UnityEngine.Random.InitState(7);
         host = new Play.Host(prefs);
     }

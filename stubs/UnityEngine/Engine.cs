@@ -27,7 +27,7 @@ namespace UnityEngine
         static Dictionary<string, Object> resources = new Dictionary<string, Object>();
         static Dictionary<Type, Dictionary<string, MethodInfo[]>> methodCache = new Dictionary<Type, Dictionary<string, MethodInfo[]>>();
         internal static AsyncOperation pendingLoad;
-        internal static bool building, endOfFrame;
+        internal static bool building;
         internal static float realTime;
         public static int frame { get; private set; }
         public static bool quitRequested;
@@ -64,7 +64,7 @@ namespace UnityEngine
             foreach (var go in objects.ToArray()) if (!go.destroyed) DestroyNow(go);
             objects.Clear(); behaviours.Clear(); colliders.Clear(); bodies.Clear(); agents.Clear(); animators.Clear();
             running.Clear(); pendingDestroy.Clear(); timers.Clear(); scenes.Clear(); resources.Clear();
-            pendingLoad = null; quitRequested = false; frame = 0; realTime = 0;
+            pendingLoad = null; quitRequested = false; frame = 0; realTime = 0; errors = 0;
             Time.time = 0; Time.timeScale = 1; Time.deltaTime = FrameTime;
             Input.Reset(); NavMesh.Clear(); NavMesh.obstacles.Clear(); Physics.Reset();
             PlayerPrefs.Open(prefsPath);
