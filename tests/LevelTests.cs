@@ -105,10 +105,7 @@ public class LevelTests : GameTest
     public void TheTrumpetsSoundForTheInvasionAndStopWithIt()
     {
         Level(6);
-        Send(-16, -3);
-        Get<WallPieceManager>("WallPiece1").Damage(100);
-        host.Wait(3);
-        host.Button("InvasionCommand", "OnTouch");
+        SendThroughTheFirstPiece();
         host.Wait(0.6f);
         Assert.Contains("Trumpet1: [Trumpet blowing]", host.Screen());
         host.Wait(1);
@@ -152,10 +149,7 @@ public class LevelTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("lvl20_unlock"));
 
         Level(19);
-        Send(-16, -3);
-        Get<WallPieceManager>("WallPiece1").Damage(100);
-        host.Wait(3);
-        host.Button("InvasionCommand", "OnTouch");
+        SendThroughTheFirstPiece();
         host.Wait(10);
         string won = host.Screen();
         Assert.Contains("TopText: Victory!", won);

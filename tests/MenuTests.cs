@@ -101,10 +101,7 @@ public class MenuTests : GameTest
         PlayerPrefs.SetInt("lvl20_availableMexies", 1);
         PlayerPrefs.SetInt("lvl1_score", 2);
         Level(20);
-        Send(-16, -3);
-        Get<WallPieceManager>("WallPiece1").Damage(100);
-        host.Wait(3);
-        host.Button("InvasionCommand", "OnTouch");
+        SendThroughTheFirstPiece();
         host.Wait(8);
         host.Button("NextButton", "NextLevel");
         host.Wait(0.1f);

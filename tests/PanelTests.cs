@@ -30,10 +30,7 @@ public class PanelTests : GameTest
         Assert.Equal("MainMenu", Engine.sceneName);
 
         Level(19);
-        Send(-16, -3);
-        Get<WallPieceManager>("WallPiece1").Damage(100);
-        host.Wait(3);
-        host.Button("InvasionCommand", "OnTouch");
+        SendThroughTheFirstPiece();
         host.Wait(10);
         host.Button("NextButton", "NextLevel");
         host.Wait(0.1f);

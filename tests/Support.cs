@@ -32,6 +32,15 @@ public abstract class GameTest : IDisposable
 
     protected static GringoUpdate[] Units() => Engine.SceneObjects.Select(g => g.GetComponent<GringoUpdate>()).Where(g => g != null).ToArray();
 
+    // One unit, the first wall piece down, and the invasion called once the way opens.
+    protected void SendThroughTheFirstPiece()
+    {
+        Send(-16, -3);
+        Get<WallPieceManager>("WallPiece1").Damage(100);
+        host.Wait(3);
+        host.Button("InvasionCommand", "OnTouch");
+    }
+
     protected static string Logged(Action a)
     {
         var log = new StringWriter();
