@@ -136,10 +136,11 @@ namespace UnityEngine
             }
             var now = new HashSet<(Collider, Collider)>();
             var all = Engine.colliders.Where(c => c.Live).ToArray();
-            foreach (var a in all.Where(c => c.attachedRigidbody != null))
+            var bodyOf = all.ToDictionary(c => c, c => c.attachedRigidbody);
+            foreach (var a in all.Where(c => bodyOf[c] != null))
                 foreach (var b in all)
                 {
-                    if (a == b || (b.attachedRigidbody != null && b.attachedRigidbody == a.attachedRigidbody)) continue;
+                    if (a == b || (bodyOf[b] != null && bodyOf[b] == bodyOf[a])) continue;
                     if (Ignored(a.gameObject.layer, b.gameObject.layer)) continue;
                     var key = a.GetHashCode() < b.GetHashCode() ? (a, b) : (b, a);
                     if (now.Contains(key) || !Touch(a, b, moves)) continue;
