@@ -26,6 +26,20 @@ public class FieldTests : GameTest
     }
 
     [Fact]
+    public void AUnitKeepsItsTargetWhileItWalks()
+    {
+        Level(15);
+        host.Tap(-10, -15);
+        var unit = Units().Single();
+        host.Wait(1);
+        var target = unit._attackedWallManager;
+        host.Wait(5);
+        Assert.Equal(GringoUpdate.GringoState.attackingWall, unit.state);
+        Assert.Same(target, unit._attackedWallManager);
+        Assert.Equal("WallPiece2", target.name);
+    }
+
+    [Fact]
     public void APointBehindTheWallIsNeverTaken()
     {
         Level(8);
