@@ -74,21 +74,17 @@ public class TutorialTests : GameTest
     }
 
     [Fact]
-    public void LevelFiveWaitsForAKillAndAWayInBeforeTheTacoVan()
+    public void LevelFiveRunsFromTheLuchadorsKillThroughTheTacoVanHints()
     {
         Level(5);
         host.Wait(2.5f);
+        host.Button("LuchadorIndicator", "PrepareForLuchadorSpan", "false");
+        host.Tap(-10, -15);
+        host.Wait(8);
+        Assert.Null(GameObject.Find("Enemy1"));
         Assert.Null(GameObject.FindGameObjectWithTag("TacoVanManager"));
-        Get<WallPieceManager>("WallPiece1").Damage(100);
-        host.Wait(3);
-        Assert.Null(GameObject.FindGameObjectWithTag("TacoVanManager"));
-
-        Level(5);
-        host.Wait(2.5f);
-        Get<EnemyManager>("Enemy1").Damage(100);
-        host.Wait(1);
-        Get<WallPieceManager>("WallPiece1").Damage(100);
-        host.Wait(3);
+        for (int i = 0; i < 5; i++) { host.Tap(-10, -15); host.Wait(0.5f); }
+        host.Wait(8);
         Assert.Equal("A taco van lures your units to it. Press OK, then tap the taco van button.", Dialog);
         host.Button("OkButton", "ProceedTutorial");
         host.Button("TacoVanIndicator", "PrepareForTacoVanSpan", "false");
@@ -99,6 +95,9 @@ public class TutorialTests : GameTest
         Assert.Equal("Tap the taco van to switch it on or off. Press OK.", Dialog);
         host.Button("OkButton", "ProceedTutorial");
         Assert.Equal(1, Time.timeScale);
+        host.Button("InvasionCommand", "OnTouch");
+        host.Wait(10);
+        Assert.Contains("TopText: Victory!", host.Screen());
     }
 
     [Fact]
