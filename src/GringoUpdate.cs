@@ -145,6 +145,7 @@ public class GringoUpdate : MonoBehaviour
 
         previousPosition = transform.position;
         GetComponent<CapsuleCollider>().enabled = true;
+        transform.Find("Root").gameObject.SetActive(true);
 
         switchingMovements = false;
         findingPathToWall = false;

@@ -154,7 +154,7 @@ public class LevelCompletedPanelMngr : MonoBehaviour {
             star.SetActive(true);
             star.GetComponent<Image>().sprite = starArgento;
         }
-        else if (currentLevelScore == 2)
+        else if (currentLevelScore >= 2)
         {
             star.SetActive(true);
             star.GetComponent<Image>().sprite = starOro;

@@ -34,7 +34,7 @@ public class LevelIndicatorMngr : MonoBehaviour
         {
             starImg.sprite = starArgento;
         }
-        else if (score == 2)
+        else if (score >= 2)
         {
             starImg.sprite = starOro;
         }

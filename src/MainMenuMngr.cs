@@ -174,7 +174,7 @@ public class MainMenuMngr : MonoBehaviour
 
 	public void LevelSelected(int lvl)
 	{
-		// The lvl argument is not used; the level stored is the one in selectedLevel.
+		selectedLevel = lvl;
 		Lvl.LevelInfos.SetCurrentLevel(selectedLevel);
 		_levelSelectionUI.SetActive(false);
 		_handSelection.SetActive(false);

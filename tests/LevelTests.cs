@@ -76,12 +76,15 @@ public class LevelTests : GameTest
         Assert.Contains("SpecialUnitDialog: That spot is taken! Pick another.", host.Screen());
         host.Tap(0, -13);
         Assert.DoesNotContain("Taco van", host.Screen());
-        host.Tap(0, -5);
+        var walker = Send(0, -9);
+        host.Wait(1.1f);
+        var at = walker.transform.position;
+        host.Tap(at.x, at.z);
         var manager = Get<MainManager>("Manager");
         Assert.True(manager.magnetActivated);
         host.Wait(3);
         Assert.All(units, u => Assert.Contains(u.state, new[] { State.movingToMagnet, State.magnetized }));
-        host.Tap(0, -5);
+        host.Tap(at.x, at.z);
         Assert.False(manager.magnetActivated);
         host.Wait(1);
         Assert.All(units, u => Assert.Contains(u.state, new[] { State.movingToWall, State.attackingWall }));
@@ -149,12 +152,15 @@ public class LevelTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("lvl20_unlock"));
 
         Level(19);
-        SendThroughTheFirstPiece();
+        Send(-16, -3);
+        foreach (var piece in GameObject.FindGameObjectsWithTag("WallPiece")) piece.GetComponent<WallPieceManager>().Damage(100);
+        host.Wait(3);
+        host.Button("InvasionCommand", "OnTouch");
         host.Wait(10);
         string won = host.Screen();
         Assert.Contains("TopText: Victory!", won);
-        Assert.Contains("Star: [Silver star]", won);
-        Assert.Equal(1, PlayerPrefs.GetInt("lvl19_score"));
+        Assert.Contains("Star: [Gold star]", won);
+        Assert.Equal(3, PlayerPrefs.GetInt("lvl19_score"));
         Assert.Equal(1, PlayerPrefs.GetInt("lvl20_unlock"));
     }
 }

@@ -30,7 +30,7 @@ public class MenuTests : GameTest
         PlayerPrefs.SetInt("highestLevel", 3);
         PlayerPrefs.SetInt("lvl2_unlock", 1);
         PlayerPrefs.SetInt("lvl4_unlock", 1);
-        PlayerPrefs.SetInt("lvl1_score", 2);
+        PlayerPrefs.SetInt("lvl1_score", 3);
         Restart();
         Assert.Null(GameObject.Find("3"));
         Assert.Equal("Gold star", Get<Image>("1/Star").sprite.name);
@@ -39,7 +39,7 @@ public class MenuTests : GameTest
         host.Button("MenuManager", "ShowLevelSelection");
         host.Wait(1);
         Assert.Contains("LevelNumber: Level 1", host.Screen());
-        Assert.True(menu.star2.activeSelf && !menu.star3.activeSelf);
+        Assert.True(menu.star3.activeSelf);
         host.Execute("press 1000 500");
         host.Execute("move 900 500");
         host.Execute("release");
@@ -62,7 +62,6 @@ public class MenuTests : GameTest
         Restart();
         host.Button("MenuManager", "ShowLevelSelection");
         host.Wait(1);
-        Get<MainMenuMngr>("MenuManager").ShiftLevel(true);
         var badge = GameObject.Find("1").transform.position;
         host.Tap(badge.x, badge.z);
         host.Wait(3.1f);
@@ -99,7 +98,7 @@ public class MenuTests : GameTest
     {
         PlayerPrefs.SetInt("lvl20_minBorderMexies", 1);
         PlayerPrefs.SetInt("lvl20_availableMexies", 1);
-        PlayerPrefs.SetInt("lvl1_score", 2);
+        PlayerPrefs.SetInt("lvl1_score", 3);
         Level(20);
         SendThroughTheFirstPiece();
         host.Wait(8);

@@ -77,6 +77,10 @@ public class PoolTests : GameTest
         Get<MainManager>("Manager").SpanNewGringo(new Vector3(0, 0, -10), false);
         var unit = Engine.SceneObjects.Select(g => g.GetComponent<GringoUpdate>()).First(g => g != null);
         Assert.InRange(unit._deadAudio.pitch, 1.75f, 2.25f);
+        unit.Kill();
+        host.Wait(3);
+        Get<MainManager>("Manager").SpanNewGringo(new Vector3(0, 0, -10), false);
+        Assert.True(unit.gameObject.activeSelf && unit.transform.Find("Root").gameObject.activeSelf);
 
         var prefab = Get<EnemyManager>("Enemy1")._bulletPrefab;
         var bullet = UltimatePool.spawn(prefab);

@@ -77,8 +77,8 @@ namespace BE
             if (dragging)
                 return;
 
-            if (!Physics.Raycast(ray, out hit, (float)touchInputMask)
-                || !Physics.Raycast(ray, out hit, (float)groundMask))
+            if (!Physics.Raycast(ray, out hit, Mathf.Infinity, touchInputMask)
+                || !Physics.Raycast(ray, out _, Mathf.Infinity, groundMask))
                 return;
 
 
@@ -104,7 +104,7 @@ namespace BE
             // Taps are dropped during a zoom, during a drag, or with several fingers down.
             if (zooming || dragging || Input.touchCount > 1)
                 return;
-            if (!Physics.Raycast(ray, out hit, (float)touchInputMask) || !Physics.Raycast(ray, out hit, (float)groundMask))
+            if (!Physics.Raycast(ray, out hit, Mathf.Infinity, touchInputMask) || !Physics.Raycast(ray, out _, Mathf.Infinity, groundMask))
             {
                 return;
             }
