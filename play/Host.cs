@@ -184,7 +184,7 @@ namespace Play
             }
             foreach (var l in GUILayout.Drawn) sb.AppendLine("GUI: " + l);
             foreach (var b in on.Select(g => g.GetComponent<LevelIndicatorMngr>()).Where(b => b != null))
-                sb.AppendLine("Level badge " + b.name + " at " + At(b.transform.position) + (b.score > 0 ? ", score " + b.score : ""));
+                sb.AppendLine("Level badge " + b.name + " at " + At(b.transform.position) + (b.transform.Find("Star").GetComponent<Image>().sprite is Sprite star ? ", " + star.name : ""));
             foreach (var f in on.Where(g => g.tag == "GringoFactory")) sb.AppendLine("Factory " + f.name + " at " + At(f.transform.position));
             foreach (var w in on.Select(g => g.GetComponent<WallPieceManager>()).Where(w => w != null))
                 sb.AppendLine(w.name + (w.alive ? string.Format(CultureInfo.InvariantCulture, ": life {0:0.#} of {1:0.#}", w.currentLife, w.initLife) : ": collapsed") + " at " + At(w.transform.position));

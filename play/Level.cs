@@ -180,7 +180,7 @@ namespace Play
         static void Guard(GameObject parent, int i, int count, GameObject bullet, int level)
         {
             // Level 5's tutorial waits for a guard killed while the wall is whole: its first guard stands in front.
-            var at = level == 5 && i == 0 ? V(0, 0, -6) : V(count == 1 ? 0 : -3 + 6 * i, 0, 4);
+            var at = level == 5 && i == 0 ? V(0, 0, -4) : V(count == 1 ? 0 : -3 + 6 * i, 0, 4);
             var g = Obj("Enemy" + (i + 1), parent, at, "Enemy", "Enemy");
             g.Add<CapsuleCollider>(c => { c.radius = 0.5f; c.height = 2; c.center = V(0, 1, 0); });
             g.Add<NavMeshAgent>();
