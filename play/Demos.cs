@@ -33,6 +33,7 @@ namespace Play
             player.Add<AnimTriggers>();
             var shot = Engine.MakePrefab(Obj("Shot"));
             shot.Add<MeshRenderer>();
+            shot.Add<Rigidbody>();
             player.Add<Weapon>(w => w.bullet = shot);
 
             var cam = Obj("Main Camera", at: V(0, 5, -20), tag: "MainCamera");

@@ -14,7 +14,12 @@ namespace Play
     public class Host
     {
         public const string Help = "Commands: wait S | tap X Z | hold X Z S | press SX SY | move SX SY | release | " +
-            "button OBJECT METHOD [ARG] | key NAME | gui LABEL | wheel D | load SCENE | show | quit";
+            "button OBJECT METHOD [ARG] | key NAME | gui LABEL | wheel D | load SCENE | place OBJECT X Z | show | quit";
+
+        // The methods the game's buttons are wired to in its scenes.
+        static readonly string[] Wired = { "ShowLevelSelection", "LevelSelected", "ShiftLevel", "BackToMainMenu", "StartLoading",
+            "ButtonPressed", "FacebookLink", "GooglePlayLink", "OnTouch", "PrepareForLuchadorSpan", "PrepareForTacoVanSpan",
+            "ProceedTutorial", "Retry", "NextLevel", "MainMenu", "ShowWatchAdDialog", "ShowAd", "SetActive" };
 
         public Host(string prefsPath)
         {
@@ -49,12 +54,13 @@ namespace Play
                     case "gui": Engine.ClickGui(rest); Engine.Step(); Engine.Step(); break;
                     case "wheel": Engine.Scroll(F(w[1])); Engine.Step(); break;
                     case "load": Load(rest); break;
+                    case "place": Place(w[1], F(w[2]), F(w[3])); break;
                     case "show": Console.Write(Screen()); break;
                     case "quit": Engine.quitRequested = true; break;
                     default: Console.WriteLine(Help); break;
                 }
             }
-            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is InvalidCastException || e is ArgumentException || e is OverflowException)
             {
                 Console.WriteLine(Help);
             }
@@ -68,6 +74,19 @@ namespace Play
         public void Load(string scene)
         {
             Engine.LoadScene(scene);
+            Engine.Step();
+        }
+
+        // Moves an object as the editor would, then runs a frame so triggers see it.
+        public void Place(string objectName, float x, float z)
+        {
+            var go = GameObject.Find(objectName);
+            if (go == null)
+            {
+                Console.WriteLine("No object named " + objectName + ".");
+                return;
+            }
+            go.transform.position = new Vector3(x, go.transform.position.y, z);
             Engine.Step();
         }
 
@@ -109,6 +128,11 @@ namespace Play
         // What a UI button's click would do: call the method on the named object, with its argument.
         public void Button(string objectName, string method, string arg = null)
         {
+            if (!Wired.Contains(method))
+            {
+                Console.WriteLine(objectName + " has no button for " + method + ".");
+                return;
+            }
             var ui = GameObject.FindGameObjectWithTag("UI");
             var raycaster = ui == null ? null : ui.GetComponent<GraphicRaycaster>();
             if (raycaster != null && !raycaster.enabled)
@@ -198,8 +222,8 @@ namespace Play
                 sb.AppendLine("Vehicle " + Name(v.gameObject) + " at " + At(v.transform.position));
             foreach (var d in on.Select(g => g.GetComponent<open_door>()).Where(d => d != null))
                 sb.AppendFormat(CultureInfo.InvariantCulture, "Door {0}, turned {1:0}°\n", d.open ? "open" : "closed", d.transform.localRotation.eulerAngles.y);
-            foreach (var t in on.Where(g => g.GetComponent<TumbleweedMngr>() != null || g.tag == "Player"))
-                sb.AppendLine(t.name + " at " + At(t.transform.position));
+            foreach (var t in on.Where(g => g.GetComponent<TumbleweedMngr>() != null || g.tag == "Player" || Name(g) == "Shot" && g.GetComponent<Rigidbody>() != null || g.GetComponent<EnemyVehicleMngr>() != null))
+                sb.AppendLine(Name(t) + " at " + At(t.transform.position));
             int n = 0;
             foreach (var u in on.Select(g => g.GetComponent<GringoUpdate>()).Where(u => u != null))
                 sb.AppendFormat(CultureInfo.InvariantCulture, "{0} {1}: {2}, life {3:0.#} of {4:0.#}, at {5}\n",

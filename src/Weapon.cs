@@ -5,6 +5,7 @@ public class Weapon : MonoBehaviour {
 
     public GameObject bullet;
     public float bulletLifetime = 3f;
+    public float bulletSpeed = 20f;
 
 	void Start () {
         // Disabled without a bullet prefab, so Update never spawns null.
@@ -21,5 +22,8 @@ public class Weapon : MonoBehaviour {
 		}
     }
 
-    void applyBulletForce(GameObject g){}
+    // Sends the shot forward from the weapon at bulletSpeed.
+    void applyBulletForce(GameObject g){
+        g.GetComponent<Rigidbody>().velocity = transform.forward * bulletSpeed;
+    }
 }

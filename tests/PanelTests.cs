@@ -46,6 +46,7 @@ public class PanelTests : GameTest
         Lose(19);
         host.Button("WatchAdButton", "ShowWatchAdDialog");
         Assert.Contains("Bonus: [Bonus unit]", host.Screen());
+        Assert.Contains("YesButton has no button for AdFinished.", Logged(() => host.Execute("button YesButton AdFinished true")));
         host.Button("YesButton", "ShowAd");
         Assert.False(GameObject.Find("MobileRTSCam").GetComponent<BE.MobileRTSCam>().enabled);
         host.Button("YesButton", "ShowAd");

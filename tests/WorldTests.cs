@@ -103,19 +103,16 @@ public class WorldTests : GameTest
         var door = Get<open_door>("Door");
         host.Key("e");
         Assert.False(door.open);
-        player.position = new Vector3(0, 0, 5);
-        host.Wait(0.1f);
+        host.Execute("place Player 0 5");
         host.Key("e");
         Assert.True(door.open);
         host.Wait(3);
         Assert.InRange(door.transform.localRotation.eulerAngles.y, 100, 111);
-        player.position = new Vector3(0, 0, -5);
-        host.Wait(0.1f);
+        host.Execute("place Player 0 -5");
         host.Key("e");
         Assert.True(door.open);
         Assert.True(player.GetComponent<Animator>().GetBool("JumpDown"));
-        player.position = new Vector3(0, 0, -10);
-        host.Wait(0.1f);
+        host.Execute("place Player 0 -10");
         Assert.False(player.GetComponent<Animator>().GetBool("JumpDown"));
     }
 
@@ -147,7 +144,10 @@ public class WorldTests : GameTest
         host.Load("Props");
         host.Key("Fire 1");
         var shot = Engine.SceneObjects.Single(g => g.name == "Shot(Clone)");
-        host.Wait(2.8f);
+        float z = shot.transform.position.z;
+        host.Wait(0.5f);
+        Assert.True(shot.transform.position.z > z + 5);
+        host.Wait(2.3f);
         Assert.True(shot.activeSelf);
         host.Wait(0.3f);
         Assert.False(shot.activeSelf);
