@@ -18,14 +18,12 @@ public class MexieTargetIndicator : MonoBehaviour
     public float showTime = 1.5f;
     public float height = 5.7f;
 
-    public TargetIndicatorType type;
     Transform _target;
     float timer;
 
     public void Init(Transform target, TargetIndicatorType type)
     {
         _target = target;
-        this.type = type;
         _image.sprite = sprites[(int)type];
         timer = 0;
     }

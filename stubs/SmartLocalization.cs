@@ -12,11 +12,10 @@ namespace SmartLocalization
 {
     public class SmartCultureInfo
     {
-        public string languageCode, englishName, nativeName;
-        public bool isRightToLeft;
-        public SmartCultureInfo(string languageCode, string englishName, string nativeName, bool isRightToLeft)
+        public string languageCode, englishName;
+        public SmartCultureInfo(string languageCode, string englishName)
         {
-            this.languageCode = languageCode; this.englishName = englishName; this.nativeName = nativeName; this.isRightToLeft = isRightToLeft;
+            this.languageCode = languageCode; this.englishName = englishName;
         }
         public override string ToString() => englishName + " (" + languageCode + ")";
     }
@@ -45,7 +44,7 @@ namespace SmartLocalization
         {
             CultureInfo c = CultureInfo.CurrentUICulture;
             string code = c.TwoLetterISOLanguageName;
-            return File.Exists(FileOf(code)) ? new SmartCultureInfo(code, c.EnglishName, c.NativeName, c.TextInfo.IsRightToLeft) : null;
+            return File.Exists(FileOf(code)) ? new SmartCultureInfo(code, c.EnglishName) : null;
         }
 
         public void ChangeLanguage(SmartCultureInfo culture) => ChangeLanguage(culture.languageCode);

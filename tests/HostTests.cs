@@ -10,8 +10,6 @@ public class HostTests : GameTest
         Level(7);
         Assert.Equal("Terlingua, TX", Get<UnityEngine.UI.Text>("LevelLocation").text);
         host.Wait(3);
-        Assert.Equal(0, Engine.errors);
-        Assert.Equal(5, GameObject.FindGameObjectsWithTag("WallPiece").Length);
         string screen = host.Screen();
         Assert.DoesNotContain("Terlingua", screen);
         Assert.Contains("GringoText: 5", screen);

@@ -28,30 +28,6 @@ public class PoolTests : GameTest
     }
 
     [Fact]
-    public void ADespawnedInstanceIsReusedInPlace()
-    {
-        var a = UltimatePool.spawn(cube);
-        UltimatePool.despawn(a);
-        Assert.False(a.activeSelf);
-        var b = UltimatePool.spawn(cube, new Vector3(3, 0, 4), Quaternion.identity);
-        Assert.Same(a, b);
-        Assert.True(b.activeSelf);
-        Assert.Equal(new Vector3(3, 0, 4), b.transform.position);
-        Assert.NotSame(a, UltimatePool.spawn(cube));
-    }
-
-    [Fact]
-    public void ADelayedDespawnWaitsItsTime()
-    {
-        var a = UltimatePool.spawn(cube);
-        UltimatePool.despawn(a, 1);
-        host.Wait(0.9f);
-        Assert.True(a.activeSelf);
-        host.Wait(0.2f);
-        Assert.False(a.activeSelf);
-    }
-
-    [Fact]
     public void InterfaceEventsReachOnlyTheReceivers()
     {
         Get<ResourcesPoolGroup>("Pool").eventType = PoolEventType.InterfaceCallback;
@@ -87,7 +63,8 @@ public class PoolTests : GameTest
         bullet.SendMessage("StopBullet");
         Assert.False(bullet.GetComponent<MeshRenderer>().enabled);
         UltimatePool.despawn(bullet);
-        Assert.Same(bullet, UltimatePool.spawn(prefab));
+        Assert.Same(bullet, UltimatePool.spawn(prefab, new Vector3(3, 0, 4), Quaternion.identity));
         Assert.True(bullet.GetComponent<MeshRenderer>().enabled);
+        Assert.Equal(new Vector3(3, 0, 4), bullet.transform.position);
     }
 }

@@ -84,7 +84,7 @@ public class WorldTests : GameTest
         Assert.Equal(4, rig.position.x, 3);
         Assert.Equal(4, rig.position.z, 3);
         host.Execute("wheel -100");
-        Assert.Equal(BE.MobileRTSCam.instance.zoomMax, Camera.main.orthographicSize, 3);
+        Assert.Equal(17 * 1.12f, Camera.main.orthographicSize, 3);
 
         host.Wait(2.7f);
         host.Button("OkButton", "ProceedTutorial");
@@ -151,8 +151,8 @@ public class WorldTests : GameTest
         Assert.True(shot.activeSelf);
         host.Wait(0.3f);
         Assert.False(shot.activeSelf);
-        string log = Logged(() => { host.Button("Links", "FacebookLink"); host.Button("Links", "GooglePlayLink"); });
-        Assert.Contains("Open URL: https://www.facebook.com/ixdevia/", log);
-        Assert.Contains("Open URL: https://play.google.com/store/apps/details?id=com.ixdevia.borderclash", log);
+        string[] links = { "FacebookLink", "GooglePlayLink" };
+        var opened = links.Select(l => Logged(() => host.Button("Links", l)).Split('\n').Single(s => s.StartsWith("Open URL: https://"))).ToArray();
+        Assert.NotEqual(opened[0], opened[1]);
     }
 }

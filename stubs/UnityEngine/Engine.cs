@@ -369,7 +369,6 @@ namespace UnityEngine
         internal string scene;
         public bool allowSceneActivation = true;
         public float progress { get; private set; }
-        public bool isDone { get; private set; }
 
         // Loading takes a few frames, then waits at 0.9 until activation is allowed.
         internal void Tick()
@@ -379,7 +378,6 @@ namespace UnityEngine
             {
                 Engine.pendingLoad = null;
                 progress = 1;
-                isDone = true;
                 Engine.LoadScene(scene);
             }
         }
@@ -406,7 +404,7 @@ namespace UnityEngine
             {
                 var p = line.Split('\t');
                 if (p.Length != 3) continue;
-                values[p[1]] = p[0] == "i" ? int.Parse(p[2]) : p[0] == "f" ? (object)float.Parse(p[2], System.Globalization.CultureInfo.InvariantCulture) : p[2];
+                values[p[1]] = p[0] == "i" ? int.Parse(p[2]) : (object)p[2];
             }
         }
 
@@ -416,16 +414,13 @@ namespace UnityEngine
         {
             dirty = false;
             if (path == null) return;
-            File.WriteAllLines(path, values.Select(kv => (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + kv.Key + "\t" +
-                (kv.Value is float f ? f.ToString(System.Globalization.CultureInfo.InvariantCulture) : kv.Value.ToString().Replace('\t', ' ').Replace('\n', ' '))));
+            File.WriteAllLines(path, values.Select(kv => (kv.Value is int ? "i" : "s") + "\t" + kv.Key + "\t" + kv.Value.ToString().Replace('\t', ' ').Replace('\n', ' ')));
         }
 
         static void Set(string key, object v) { values[key] = v; dirty = true; }
         public static void SetInt(string key, int v) => Set(key, v);
-        public static void SetFloat(string key, float v) => Set(key, v);
         public static void SetString(string key, string v) => Set(key, v ?? "");
         public static int GetInt(string key, int def = 0) => values.TryGetValue(key, out var v) && v is int i ? i : def;
-        public static float GetFloat(string key, float def = 0) => values.TryGetValue(key, out var v) && v is float f ? f : def;
         public static string GetString(string key, string def = "") => values.TryGetValue(key, out var v) && v is string s ? s : def;
         public static bool HasKey(string key) => values.ContainsKey(key);
     }

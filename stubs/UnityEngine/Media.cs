@@ -85,7 +85,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int b) => b == 0 && down && !wasDown;
         public static bool GetMouseButtonUp(int b) => b == 0 && !down && wasDown;
         public static bool GetKeyDown(string key) => keysDown.Contains(key.ToLowerInvariant());
-        public static bool GetKeyDown(KeyCode key) => GetKeyDown(key.ToString());
         public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key.ToString().ToLowerInvariant());
         public static bool GetButtonDown(string name) => buttons.Contains(name);
 
@@ -118,7 +117,6 @@ namespace UnityEngine
         public void SetBool(string n, bool v) => parameters[n] = v;
         public bool GetBool(string n) => parameters.TryGetValue(n, out var v) && (bool)v;
         public void SetFloat(string n, float v) => parameters[n] = v;
-        public float GetFloat(string n) => parameters.TryGetValue(n, out var v) ? (float)v : 0;
         public void Play(string stateName) { state = stateName; stateTime = 0; }
         public void Stop() { state = ""; stateTime = 0; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { normalizedTime = stateTime * speed };
@@ -147,9 +145,8 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        [NonSerialized] float playedAt = -1;
-        public bool isPlaying => playedAt >= 0 && Time.time - playedAt < 1;
-        public void Play() => playedAt = Time.time;
+        // Particles are only drawn, and the host draws nothing: playing has no effect here.
+        public void Play() { }
     }
 
     public class Projector : Behaviour
