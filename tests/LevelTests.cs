@@ -36,7 +36,7 @@ public class LevelTests : GameTest
         Level(9);
         var units = new[] { Send(-10, -10), Send(10, -10) };
         host.Wait(1);
-        foreach (var piece in GameObject.FindGameObjectsWithTag("WallPiece")) piece.GetComponent<WallPieceManager>().Damage(100);
+        BreakTheWall();
         host.Wait(0.1f);
         Assert.True(Get<WallManager>("Manager").fullyDestroyed);
         Assert.Contains("MessageText: The wall is down!", host.Screen());
@@ -152,10 +152,7 @@ public class LevelTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("lvl20_unlock"));
 
         Level(19);
-        Send(-16, -3);
-        foreach (var piece in GameObject.FindGameObjectsWithTag("WallPiece")) piece.GetComponent<WallPieceManager>().Damage(100);
-        host.Wait(3);
-        host.Button("InvasionCommand", "OnTouch");
+        SendThroughTheFirstPiece(wholeWall: true);
         host.Wait(10);
         string won = host.Screen();
         Assert.Contains("TopText: Victory!", won);

@@ -32,11 +32,17 @@ public abstract class GameTest : IDisposable
 
     protected static GringoUpdate[] Units() => Engine.SceneObjects.Select(g => g.GetComponent<GringoUpdate>()).Where(g => g != null).ToArray();
 
-    // One unit, the first wall piece down, and the invasion called once the way opens.
-    protected void SendThroughTheFirstPiece()
+    protected static void BreakTheWall()
+    {
+        foreach (var piece in GameObject.FindGameObjectsWithTag("WallPiece")) piece.GetComponent<WallPieceManager>().Damage(100);
+    }
+
+    // One unit, the first wall piece (or the whole wall) down, and the invasion called once the way opens.
+    protected void SendThroughTheFirstPiece(bool wholeWall = false)
     {
         Send(-16, -3);
-        Get<WallPieceManager>("WallPiece1").Damage(100);
+        if (wholeWall) BreakTheWall();
+        else Get<WallPieceManager>("WallPiece1").Damage(100);
         host.Wait(3);
         host.Button("InvasionCommand", "OnTouch");
     }
