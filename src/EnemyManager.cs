@@ -285,7 +285,7 @@ public class EnemyManager : MonoBehaviour {
 	{
 		life -= value;
 		// The small threshold counts float leftovers near zero as dead.
-		if (life <= 0.01f) {
+		if (life <= 0.01f && !dead) {
 			Die ();
 		}
 	}

@@ -40,7 +40,7 @@ public class EnemyVehicleMngr : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		if (_agent.remainingDistance <= remainingDistance) {
+		if (!_agent.pathPending && _agent.remainingDistance <= remainingDistance) {
 			currentDestination ++;
 
 			// Wraps around, so the patrol loops forever.

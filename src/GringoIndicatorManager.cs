@@ -40,6 +40,7 @@ public class GringoIndicatorManager : MonoBehaviour {
         maximumGringos = PlayerPrefs.GetInt("lvl" + Lvl.LevelInfos.currentLevel.ToString() + "_availableMexies");
 
         currentGringos = maximumGringos;
+        _slider.maxValue = maximumGringos;
     }
 
     // Update is called once per frame
@@ -65,7 +66,7 @@ public class GringoIndicatorManager : MonoBehaviour {
     }
 
     void UpdateUI() {
-        _slider.value = 0;
+        _slider.value = currentGringos;
 
         if (noAvailableGringos) {
 

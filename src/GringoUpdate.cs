@@ -397,6 +397,7 @@ public class GringoUpdate : MonoBehaviour
                         if( state == GringoState.idle )
                         {
                             bestPath = path;
+                            path = new NavMeshPath();
                             _nearestAttackPoint = _nearAttackPoints [i];
                             _nearestWallManager = _nearestAttackPoint._wallPiece;
                             _nearestWall = _nearestWallManager.gameObject;
@@ -408,6 +409,7 @@ public class GringoUpdate : MonoBehaviour
                             FindPathLength( path ) < FindPathLength( _agent.path ) )
                         {
                             bestPath = path;
+                            path = new NavMeshPath();
                             _nearestAttackPoint = _nearAttackPoints [i];
                             _nearestWallManager = _nearestAttackPoint._wallPiece;
                             _nearestWall = _nearestWallManager.gameObject;

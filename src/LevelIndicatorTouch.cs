@@ -30,6 +30,7 @@ public class LevelIndicatorTouch : MonoBehaviour
     {
         if (touched)
         {
+            touched = false;
             GameObject.Find("MenuManager").GetComponent<MainMenuMngr>().LevelSelected(_mngr.level);
         }
     }

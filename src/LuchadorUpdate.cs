@@ -63,7 +63,7 @@ public class LuchadorUpdate : MonoBehaviour
 				bool reached = _mainUpdate._agent.remainingDistance < enemyPositionReachedDistance;
 				// The agent stays enabled only until the spot is reached; the search coroutine
 				// later waits for it to be enabled again.
-				_mainUpdate._agent.enabled = reached;
+				_mainUpdate._agent.enabled = !reached;
 				if(reached)
 				{
 					LuchadorIdleize();

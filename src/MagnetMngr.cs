@@ -160,6 +160,7 @@ public class MagnetMngr : MonoBehaviour
         _effectCylinder.SetActive(true);
         
         goingUp = true;
+        goingDown = false;
 
 		coolDownTimer = 0;
 		movementTimer = 0;

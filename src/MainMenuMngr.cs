@@ -45,13 +45,13 @@ public class MainMenuMngr : MonoBehaviour
 	private void Start()
 	{
 		Time.timeScale = 1f;
-		// Zero means the screen never dims while the menu is open.
-		Screen.sleepTimeout = 0;
+		// The screen never dims while the menu is open.
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
-		// The picker starts on the stored current level, which is also the highest level it can
-		// scroll to.
-		highestLevel = Lvl.LevelInfos.currentLevel;
-		selectedLevel = highestLevel;
+		// The picker starts on the stored current level and can scroll up to the highest level
+		// reached.
+		highestLevel = PlayerPrefs.GetInt("highestLevel");
+		selectedLevel = Lvl.LevelInfos.currentLevel;
 
 		levelIndicators = GameObject.FindGameObjectsWithTag("LevelIndicator");
 

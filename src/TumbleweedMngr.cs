@@ -37,6 +37,7 @@ public class TumbleweedMngr : MonoBehaviour {
 
 	private void Restart() {
 		_body.MovePosition(new Vector3(startX,0F,startZ));
+		_body.velocity = Vector3.zero;
 		Randomize();
 	}
 }

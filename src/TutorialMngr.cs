@@ -447,8 +447,8 @@ public class TutorialMngr : MonoBehaviour
     }
 
     /// <summary>
-    /// Phase 3 of level 2 waits for a gringo or luchador spawn, and either one advances one second
-    /// later.
+    /// Phase 3 of level 2 waits for a gringo or luchador spawn; the first one advances it one
+    /// second later.
     /// </summary>
     private void ShowTut_Lvl2_3()
     {
@@ -590,7 +590,7 @@ public class TutorialMngr : MonoBehaviour
         {
             ProceedTutorial();
         }
-        else if (level == 2 && tutorialPhase == 3)
+        else if (level == 2 && tutorialPhase == 3 && !IsInvoking("ProceedTutorial"))
         {
             Invoke("ProceedTutorial", 1);
         }
@@ -637,7 +637,7 @@ public class TutorialMngr : MonoBehaviour
 
     public void LuchadorSpawned()
     {
-        if (level == 2 && tutorialPhase == 3)
+        if (level == 2 && tutorialPhase == 3 && !IsInvoking("ProceedTutorial"))
         {
             Invoke("ProceedTutorial", 1);
             print("luchador spawned");

@@ -16,8 +16,8 @@ public class VehicleHit : MonoBehaviour
     {
         // A "Vehicle" kills only while its movement is active. An "EnemyVehicle" kills on any
         // contact.
-        if((collider.gameObject.layer == LayerMask.NameToLayer("Vehicle") && collider.transform.GetComponentInParent<VehicleMngr>().movementActivated) ||
-            collider.gameObject.layer == LayerMask.NameToLayer("EnemyVehicle"))
+        if(enabled && ((collider.gameObject.layer == LayerMask.NameToLayer("Vehicle") && collider.transform.GetComponentInParent<VehicleMngr>().movementActivated) ||
+            collider.gameObject.layer == LayerMask.NameToLayer("EnemyVehicle")))
         {
             transform.GetComponentInParent<GringoUpdate>().Kill();
         }

@@ -12,7 +12,7 @@ public string defined_key = "e";
 void  Update (){
 //If the door is supposed to be open then smoothly rotate door towards target angle
 if(open){
-var target = Quaternion.Euler (transform.localRotation.x, DoorOpenAngle, transform.localRotation.z);
+var target = Quaternion.Euler (transform.localEulerAngles.x, DoorOpenAngle, transform.localEulerAngles.z);
 			// Each frame covers deltaTime*smooth of the remaining turn, so the door eases out; at
 			// 60 fps with smooth 2 that is about 3.3% per frame.
 			transform.localRotation = Quaternion.Slerp(transform.localRotation, target, Time.deltaTime * smooth);
@@ -20,7 +20,7 @@ var target = Quaternion.Euler (transform.localRotation.x, DoorOpenAngle, transfo
 
 //same to close
 if(!open){
-var target2 = Quaternion.Euler (transform.localRotation.x, DoorCloseAngle, transform.localRotation.z);
+var target2 = Quaternion.Euler (transform.localEulerAngles.x, DoorCloseAngle, transform.localEulerAngles.z);
 			transform.localRotation = Quaternion.Slerp(transform.localRotation, target2, Time.deltaTime * smooth);
 }
 

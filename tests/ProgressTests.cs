@@ -28,9 +28,15 @@ public class ProgressTests : GameTest
         PlayerPrefs.SetInt("lvl1_score", 2);
         PlayerPrefs.SetInt("lvl2_score", 1);
         PlayerPrefs.SetInt("lvl3_score", 0);
+        PlayerPrefs.SetInt("highestLevel", 20);
+        PlayerPrefs.SetInt("lvl3_unlock", 1);
         Restart();
         Assert.Equal(2, LevelInfos.currentLevel);
         Assert.Equal("McAllen, TX", LevelInfos.currentLevelName);
+        // The picker still reaches the later levels.
+        var menu = Get<MainMenuMngr>("MenuManager");
+        menu.ShiftLevel(false);
+        Assert.Equal("Level 3", menu._levelNumber.text);
     }
 
     [Fact]

@@ -51,6 +51,7 @@ public class TutorialTests : GameTest
         host.Wait(2);
         for (int i = 0; i < 3; i++) Ok();
         host.Tap(-10, -15);
+        host.Tap(10, -15);
         host.Wait(1.1f);
         Assert.Equal(0, Time.timeScale);
         Get<MusicManager>("MusicManager")._mixer.GetFloat("OnPauseSFXVolume", out float v);
@@ -59,6 +60,9 @@ public class TutorialTests : GameTest
         Assert.Equal(1, Time.timeScale);
         Get<MusicManager>("MusicManager")._mixer.GetFloat("OnPauseSFXVolume", out v);
         Assert.Equal(0, v);
+        // The second spawn does not advance the tutorial once more.
+        host.Wait(1.1f);
+        Assert.Equal(0, Engine.errors);
     }
 
     [Fact]

@@ -40,6 +40,8 @@ namespace UnityEngine
         public static int sleepTimeout;
     }
 
+    public static class SleepTimeout { public const int NeverSleep = -1; }
+
     public enum KeyCode { None, Escape, E }
 
     public static class Input

@@ -182,6 +182,7 @@ namespace UnityEngine
         public static void print(object message) => Debug.Log(message);
 
         public void Invoke(string methodName, float time) => invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time));
+        public bool IsInvoking(string methodName) => invokes.Exists(i => i.Key == methodName);
         public void CancelInvoke(string methodName) => invokes.RemoveAll(i => i.Key == methodName);
         public void CancelInvoke() => invokes.Clear();
 
