@@ -131,7 +131,7 @@ public class EnemyManager : MonoBehaviour {
 				currentSpeed = Mathf.Lerp (0, 1, Vector3.Project (_agent.velocity, transform.forward).magnitude / maxSpeed);
 				animator.SetFloat ("Speed", currentSpeed);
 
-				if (_agent.remainingDistance <= _agent.stoppingDistance) {
+				if (!_agent.pathPending && _agent.remainingDistance <= _agent.stoppingDistance) {
 					StopMovements ();
 				}
 
