@@ -41,7 +41,7 @@ public class UsaIndicatorMngr : MonoBehaviour {
 
 		if(currentMexies < objectiveMexies)
 		{
-			_slider.value = Mathf.Lerp(0,1,(float)currentMexies / (float)objectiveMexies);
+			_slider.value = Mathf.Lerp(0,1,(float)currentMexies / objectiveMexies);
 		}
 		else if(_slider != null)
 		{

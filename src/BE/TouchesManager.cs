@@ -21,11 +21,10 @@ namespace BE
         {
             MobileRTSCam.instance.Listner = this;
 
-			float screenRatio = (float)Screen.width/(float)Screen.height;
 			// Offset scales the size by the aspect relative to 16:9. For example, size 10 at 4:3
 			// (aspect 1.333) gives an offset of 7.5, so the size becomes 13.75. Aspects from 1.67
 			// to 1.79 keep the size unchanged.
-			float offsetZoom=Camera.main.orthographicSize*(Camera.main.aspect/(1.0F*(float)1920/(float)1080));
+			float offsetZoom=Camera.main.orthographicSize*(Camera.main.aspect/(1920f/1080));
 			if(Camera.main.aspect<1.4F)
 			{
 			Camera.main.orthographicSize+=offsetZoom*0.5F;
