@@ -34,7 +34,7 @@ public class EnemyManager : MonoBehaviour {
 	NavMeshObstacle _obstacle;
 	bool moving;
 	Vector3 movementDestination;
-	Vector3 targetTransform_noY;
+	Vector3 targetPosition_noY;
 	float detectTargetEvery = 0.12f;
 	float currentSpeed;
 	public float maxSpeed = 2;
@@ -116,9 +116,9 @@ public class EnemyManager : MonoBehaviour {
 					EndShoot ();
 				} else {
 
-					targetTransform_noY = targetGringo.transform.position;
-					targetTransform_noY.y = transform.position.y;
-					transform.LookAt (targetTransform_noY);
+					targetPosition_noY = targetGringo.transform.position;
+					targetPosition_noY.y = transform.position.y;
+					transform.LookAt (targetPosition_noY);
 
 				}
 

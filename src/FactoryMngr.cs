@@ -27,8 +27,8 @@ public class FactoryMngr : MonoBehaviour {
 		Invoke ("StartFindingPath", UnityEngine.Random.Range (1f, 2f));
 
 		// Snaps onto the LargestGroundPlane height, 0.1 above its origin.
-		float nearestPosY_SnapObj = GameObject.FindGameObjectWithTag ("LargestGroundPlane").transform.position.y + 0.1f;
-		var newPos = new Vector3 (transform.position.x, nearestPosY_SnapObj, transform.position.z);
+		float groundHeight = GameObject.FindGameObjectWithTag ("LargestGroundPlane").transform.position.y + 0.1f;
+		var newPos = new Vector3 (transform.position.x, groundHeight, transform.position.z);
 		transform.position = newPos;
 	}
 

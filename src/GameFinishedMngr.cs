@@ -10,7 +10,7 @@ public class GameFinishedMngr : MonoBehaviour {
 	public Text txt3;
 	Color color;
 	float timer;
-	float timer2;
+	float fadeTimer;
 	float alpha;
 
 	public Image _mainBtnImg;
@@ -38,10 +38,10 @@ public class GameFinishedMngr : MonoBehaviour {
 
 		if (timer > 6) {
 			// Each frame adds 10% of the current value, so after the 6 second wait the buttons
-			// fade in slowly, then fast. They are fully opaque once timer2 reaches 170.
-			timer2 += Time.deltaTime + (timer2 * 0.1f);
-			_mainBtnImg.color = Color.Lerp (color, Color.white, timer2 / 170);
-			_mainBtnImg2.color = Color.Lerp (color, Color.white, timer2 / 170);
+			// fade in slowly, then fast. They are fully opaque once fadeTimer reaches 170.
+			fadeTimer += Time.deltaTime + (fadeTimer * 0.1f);
+			_mainBtnImg.color = Color.Lerp (color, Color.white, fadeTimer / 170);
+			_mainBtnImg2.color = Color.Lerp (color, Color.white, fadeTimer / 170);
 		}
 	}
 }

@@ -661,9 +661,9 @@ public class GringoUpdate : MonoBehaviour
     {
         SwitchMovements( false, false );
 
-        float tmpDist = Vector3.Distance( transform.position, _attackedPoint.transform.position );
+        float distanceToPoint = Vector3.Distance( transform.position, _attackedPoint.transform.position );
 
-        if( _attackedWallManager.alive && tmpDist <= safetyDestinationReachedDistance )
+        if( _attackedWallManager.alive && distanceToPoint <= safetyDestinationReachedDistance )
         {
             // _attackedWall needs a BoxCollider; the unit turns to face the wall's nearest
             // surface.
@@ -747,14 +747,14 @@ public class GringoUpdate : MonoBehaviour
         }
 
         // Spawned 5.7 units along the unit's up axis; the pool may return null.
-        GameObject tmpInd = UltimatePooling.UltimatePool.spawn(mexieTargetIndicatorPrefab, transform.position + transform.up * 5.7f, Quaternion.identity);
+        GameObject indicator = UltimatePooling.UltimatePool.spawn(mexieTargetIndicatorPrefab, transform.position + transform.up * 5.7f, Quaternion.identity);
 
-        if( tmpInd == null )
+        if( indicator == null )
         {
             return;
         }
 
-        tmpInd.GetComponent<MexieTargetIndicator>().Init(this.transform, type);
+        indicator.GetComponent<MexieTargetIndicator>().Init(this.transform, type);
 
         if( type != MexieTargetIndicator.TargetIndicatorType.Attack )
         {

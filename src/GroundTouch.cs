@@ -8,7 +8,7 @@ public class GroundTouch : MonoBehaviour
  
     TacoVanMngr _tacoVanMngr;
 
-    float tmpDistance;
+    float nearestDistance;
 
     public bool touchesEnabled = false;
 
@@ -34,14 +34,14 @@ public class GroundTouch : MonoBehaviour
             _tacoVanMngr != null &&
             _tacoVanMngr.nextSpanIsTacoVan )
         {
-            tmpDistance = Vector3.Distance(hit, _flag.transform.position );
+            nearestDistance = Vector3.Distance(hit, _flag.transform.position );
 
             for( int i = 0; i < _factory.Length; ++i )
             {
-                tmpDistance = Mathf.Min( tmpDistance, Vector3.Distance( hit, _factory[i].transform.position ) );
+                nearestDistance = Mathf.Min( nearestDistance, Vector3.Distance( hit, _factory[i].transform.position ) );
             }
 
-            if( tmpDistance > minimumDistanceFromFlag )
+            if( nearestDistance > minimumDistanceFromFlag )
             {
                 // SpanNewTacoVan tells the tutorial itself that the van was placed.
                 _tacoVanMngr.SpanNewTacoVan( hit );

@@ -9,8 +9,8 @@ public class LevelLocationMngr : MonoBehaviour
     private float timer;
     private float fadeTimer;
     Color transparentColor = new Color(1, 1, 1, 0);
-    Color tmp;
-    Color tmp2 = Color.black;
+    Color textColor;
+    Color backdropColor = Color.black;
     public float displayDuration;
     public float fadeDuration;
 
@@ -31,12 +31,12 @@ public class LevelLocationMngr : MonoBehaviour
         {
             fadeTimer += Time.deltaTime;
             // Lerp clamps at 1, so alpha reaches exactly 0 and the exact comparison below fires.
-            tmp = Color.Lerp(Color.white, transparentColor, fadeTimer / fadeDuration);
-            levelName.color = tmp;
-            levelText.color = tmp;
+            textColor = Color.Lerp(Color.white, transparentColor, fadeTimer / fadeDuration);
+            levelName.color = textColor;
+            levelText.color = textColor;
             // The backdrop goes from 30% black down to clear, in step with the text.
-            tmp2.a = tmp.a * 0.3f;
-            GetComponent<Image>().color = tmp2;
+            backdropColor.a = textColor.a * 0.3f;
+            GetComponent<Image>().color = backdropColor;
         }
         if (levelName.color.a == 0)
         {

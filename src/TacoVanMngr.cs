@@ -121,9 +121,9 @@ public class TacoVanMngr : MonoBehaviour {
                     }
 
                     _tacoVanSound.Play();
-                    MagnetMngr tmpMngr = Instantiate(_prefab, hit, _prefab.transform.localRotation).
+                    MagnetMngr tacoVan = Instantiate(_prefab, hit, _prefab.transform.localRotation).
                         GetComponent<MagnetMngr>();
-                    tmpMngr.OnTouch();
+                    tacoVan.OnTouch();
                     UpdateText();
 
 
@@ -151,12 +151,12 @@ public class TacoVanMngr : MonoBehaviour {
             // The check radius is half the prefab's scaled collider depth, e.g. size.z 2 times
             // scale 1.5 gives width 3 and radius 1.5.
             float trapsize = _prefab.GetComponent<BoxCollider>().size.z * _prefab.transform.localScale.z;
-            Collider[] tmpCols = Physics.OverlapSphere(hit, trapsize / 2, collidingObjsMask);
-            if (tmpCols.Length > 0)
+            Collider[] colliders = Physics.OverlapSphere(hit, trapsize / 2, collidingObjsMask);
+            if (colliders.Length > 0)
             {
 
-                for (int i = 0; i < tmpCols.Length; i++)
-                    print("colliding with: " + tmpCols[i].gameObject.name);
+                for (int i = 0; i < colliders.Length; i++)
+                    print("colliding with: " + colliders[i].gameObject.name);
 
                 ShowAlert();
                 return false;

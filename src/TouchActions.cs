@@ -79,15 +79,15 @@ public class TouchActions : MonoBehaviour {
             if (_tacoVanMngr != null && _tacoVanMngr.nextSpanIsTacoVan) { return; } 
             if (_luchadorMngr != null && _luchadorMngr.nextSpanIsLuchador)
             {
-                bool s = _luchadorMngr.SpanNewLuchador(hit);
+                bool spawned = _luchadorMngr.SpanNewLuchador(hit);
                 // Tutorial messages are broadcast only after a successful spawn in levels up to 6.
-                if (s && Lvl.LevelInfos.currentLevel<=6)
+                if (spawned && Lvl.LevelInfos.currentLevel<=6)
                 { BroadcastMessage("LuchadorSpawned"); } 
             }
             else
             {
-                bool s = _manager.SpanNewGringo(hit, false);
-                if (s && Lvl.LevelInfos.currentLevel<=6)
+                bool spawned = _manager.SpanNewGringo(hit, false);
+                if (spawned && Lvl.LevelInfos.currentLevel<=6)
                 { BroadcastMessage("GringoSpawned"); } 
             }
 

@@ -49,11 +49,11 @@ public class TutorialHandMngr : MonoBehaviour {
 	}
 
 	private void Follow() {
-		Vector2 tmp=Camera.main.WorldToViewportPoint(_target.transform.position) ;
+		Vector2 viewportPoint=Camera.main.WorldToViewportPoint(_target.transform.position) ;
 		// Maps viewport 0..1 to canvas-centred local space. For example, x 0.75 on a canvas 1920
 		// wide gives 480.
-		Vector2 pt2=new Vector2(tmp.x*_UItransform.sizeDelta.x-_UItransform.sizeDelta.x*0.5f, tmp.y*_UItransform.sizeDelta.y-_UItransform.sizeDelta.y*0.5f) ;
-        gameObject.GetComponent<RectTransform>().localPosition = pt2;
+		Vector2 localPoint=new Vector2(viewportPoint.x*_UItransform.sizeDelta.x-_UItransform.sizeDelta.x*0.5f, viewportPoint.y*_UItransform.sizeDelta.y-_UItransform.sizeDelta.y*0.5f) ;
+        gameObject.GetComponent<RectTransform>().localPosition = localPoint;
 	}
 
 	public void FollowUI(GameObject target,bool pointUp,bool flipVertical) {

@@ -147,9 +147,9 @@ public class TutorialMngr : MonoBehaviour
     // Disable gringo production and touch
     private void DisableGringos()
     {
-        GameObject[] tmp = GameObject.FindGameObjectsWithTag("GringoFactory");
+        GameObject[] factories = GameObject.FindGameObjectsWithTag("GringoFactory");
 
-        foreach (GameObject g in tmp)
+        foreach (GameObject g in factories)
         {
             g.GetComponent<TouchActions>().touchesEnabled = false;;
         }
@@ -158,9 +158,9 @@ public class TutorialMngr : MonoBehaviour
     // Shows how to spawn gringos
     private void EnableGringos()
     {
-        GameObject[] tmp = GameObject.FindGameObjectsWithTag("GringoFactory");
+        GameObject[] factories = GameObject.FindGameObjectsWithTag("GringoFactory");
 
-        foreach (GameObject g in tmp)
+        foreach (GameObject g in factories)
         {
             g.GetComponent<TouchActions>().touchesEnabled = true;
         }

@@ -43,13 +43,13 @@ public class WallManager : MonoBehaviour {
         _invasionCmd = GameObject.FindGameObjectWithTag("InvasionCommand").GetComponent<InvasionCommand>();
 
         
-        GameObject[] _facs = GameObject.FindGameObjectsWithTag("GringoFactory");
+        GameObject[] factories = GameObject.FindGameObjectsWithTag("GringoFactory");
 
-        _factoryMngrs = new FactoryMngr[_facs.Length];
+        _factoryMngrs = new FactoryMngr[factories.Length];
 
-        for (i = 0; i < _facs.Length; i++)
+        for (i = 0; i < factories.Length; i++)
         {
-            _factoryMngrs[i] = _facs[i].GetComponent<FactoryMngr>();
+            _factoryMngrs[i] = factories[i].GetComponent<FactoryMngr>();
         }
 
         complete = true;

@@ -209,9 +209,9 @@ public class WallPieceManager : MonoBehaviour
 
         for (int i = 0; i < points.Length; i++)
         {
-            AttackPoint aux = Instantiate(_attackPointPrefab, transform).GetComponent<AttackPoint>();
-            aux.Init(points[i], this);
-            attackPoints.Add(aux);   
+            AttackPoint attackPoint = Instantiate(_attackPointPrefab, transform).GetComponent<AttackPoint>();
+            attackPoint.Init(points[i], this);
+            attackPoints.Add(attackPoint);   
         }
 
         return attackPoints;

@@ -41,8 +41,8 @@ namespace Lvl
                 if (Application.platform == RuntimePlatform.Android)
                 {
                     // On Android, Back sends the app to the background instead of quitting.
-                    AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-                    AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
+                    AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                    AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
                     currentActivity.Call<bool>("moveTaskToBack", true);
                 }
                 else
