@@ -28,8 +28,7 @@ public class FactoryMngr : MonoBehaviour {
 
 		// Snaps onto the LargestGroundPlane height, 0.1 above its origin.
 		float groundHeight = GameObject.FindGameObjectWithTag ("LargestGroundPlane").transform.position.y + 0.1f;
-		var newPos = new Vector3 (transform.position.x, groundHeight, transform.position.z);
-		transform.position = newPos;
+		transform.position = new Vector3 (transform.position.x, groundHeight, transform.position.z);
 	}
 
 	void StartFindingPath ()

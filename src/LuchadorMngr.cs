@@ -14,8 +14,6 @@ public class LuchadorMngr : MonoBehaviour
     private WallManager _wallManager;
     private MainManager _gringoManager;
     public AudioSource _luchadorBell;
-    private Vector3 tmpVpos;
-    private Vector3 tmpVrot;
     public Text _textIndicator;
     public int availableLuchadors;
     public bool nextSpanIsLuchador;
@@ -103,10 +101,8 @@ public class LuchadorMngr : MonoBehaviour
                 gringoUpdate._manager = _gringoManager;
                 gringoUpdate._flagManager = _flagManager;
                 gringoUpdate._wallManager = _wallManager;
-                tmpVpos = hit;
-                // Each spawn gets a fixed tilt of 20 on z.
-                tmpVrot.Set(0, 0, 20);
-                gringoUpdate.Initialize(tmpVpos, tmpVrot);
+                // Initialize turns the unit to look at this point, so each luchador starts facing (0, 0, 20).
+                gringoUpdate.Initialize(hit, new Vector3(0, 0, 20));
                 // Set after Initialize so the spawned luchador never attacks the wall.
                 gringoUpdate.wallAttackEnabled = false;
                 

@@ -69,7 +69,6 @@ public class MainMenuMngr : MonoBehaviour
 		GameObject.Find("MusicManager").GetComponent<MusicManager>().PlayMenuMusic();
 
 		//TRANSLATIONS
-		LanguageManager _manager = LanguageManager.Instance;
 		_startButtonTxt.text = LanguageManager.Instance.GetTextValue("MainMenu.Play");
 		_levelSelectTxt.text = LanguageManager.Instance.GetTextValue("MainMenu.LevelSelect");
 		_levelSelectBanner1.text = LanguageManager.Instance.GetTextValue("MainMenu.LevelSelect");

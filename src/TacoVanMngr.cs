@@ -14,8 +14,6 @@ public class TacoVanMngr : MonoBehaviour {
         private IndicatorsManager _indicatorsMngr;
         public GameObject _face;
         public AudioSource _tacoVanSound;
-        private Vector3 tmpVpos;
-        private Vector3 tmpVrot;
         public Text _textIndicator;
         float alertTime = 2;
         float blinkingTime = .18f;

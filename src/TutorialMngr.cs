@@ -74,8 +74,6 @@ public class TutorialMngr : MonoBehaviour
             Invoke("HideTacoVanIndicator", Time.deltaTime);
         }
 
-        LanguageManager lm = LanguageManager.Instance;
-
         HideEverything();
         Invoke("ShowFirstTut", Time.deltaTime);
 
@@ -151,7 +149,7 @@ public class TutorialMngr : MonoBehaviour
 
         foreach (GameObject g in factories)
         {
-            g.GetComponent<TouchActions>().touchesEnabled = false;;
+            g.GetComponent<TouchActions>().touchesEnabled = false;
         }
     }
 
