@@ -19,11 +19,11 @@ public class LuchadorMngr : MonoBehaviour
     public bool nextSpanIsLuchador;
     private GringoIndicatorManager _gringoIndicator;
     private IndicatorsManager _indicatorsMngr;
-    public bool noAvailableGringos;
+    public bool noAvailableLuchadors;
     private float blinkingTime = 0.18f; // seconds
     private float blinkDuration = 0.8f;  // seconds
-    private Color availableGringosColor;
-    private string availableGringosHexColor;
+    private Color availableLuchadorsColor;
+    private string availableLuchadorsHexColor;
     private float timerText;
     private float tPingPong;
     public bool dontShowFace;
@@ -40,8 +40,8 @@ public class LuchadorMngr : MonoBehaviour
         availableLuchadors = PlayerPrefs.GetInt("lvl" + Lvl.LevelInfos.currentLevel.ToString() + "_availableLuchadors");
         timerText = 0;
         tPingPong = 0;
-        noAvailableGringos = false;
-        availableGringosHexColor = "FFFFFFFF";
+        noAvailableLuchadors = false;
+        availableLuchadorsHexColor = "FFFFFFFF";
         UpdateText();
         
     }
@@ -72,7 +72,7 @@ public class LuchadorMngr : MonoBehaviour
             // just disarmed.
             if (availableLuchadors == 0)
             {
-                noAvailableGringos = true;
+                noAvailableLuchadors = true;
                 timerText = 0;
             }
             CancelSpan();
@@ -82,9 +82,9 @@ public class LuchadorMngr : MonoBehaviour
 
     public bool SpanNewLuchador(Vector3 hit)
     {
-        // SubGringo takes one unit here, before the pool spawn. A null spawn still costs a unit
+        // SubLuchador takes one unit here, before the pool spawn. A null spawn still costs a unit
         // and returns false.
-        if (nextSpanIsLuchador && SubGringo())
+        if (nextSpanIsLuchador && SubLuchador())
         {
             // Disarms after the last unit is spent, so the next tap cannot arm an empty stock.
             if (availableLuchadors == 0)
@@ -137,11 +137,11 @@ public class LuchadorMngr : MonoBehaviour
     /// Returns false and starts the red blink when the stock is empty. The count never goes below
     /// zero.
     /// </summary>
-    public bool SubGringo()
+    public bool SubLuchador()
     {
         if (availableLuchadors == 0)
         {
-            noAvailableGringos = true;
+            noAvailableLuchadors = true;
             timerText = 0;
             return false;
         }
@@ -152,24 +152,24 @@ public class LuchadorMngr : MonoBehaviour
 
     private void UpdateText()
     {
-        if (noAvailableGringos == true)
+        if (noAvailableLuchadors == true)
         {
             timerText += Time.deltaTime;
             if (timerText <= blinkDuration)
             {
                 // Flashes between white and red every 0.18 s for 0.8 s, then the text goes back to
                 // white.
-                availableGringosColor = Color.Lerp(Color.white, Color.red, Mathf.PingPong(Time.time, blinkingTime) / blinkingTime);
-                availableGringosHexColor = ColorUtility.ToHtmlStringRGBA(availableGringosColor);
+                availableLuchadorsColor = Color.Lerp(Color.white, Color.red, Mathf.PingPong(Time.time, blinkingTime) / blinkingTime);
+                availableLuchadorsHexColor = ColorUtility.ToHtmlStringRGBA(availableLuchadorsColor);
             }
             else
             {
                 timerText = 0; tPingPong = 0;
-                noAvailableGringos = false;
-                availableGringosHexColor = "FFFFFFFF";
+                noAvailableLuchadors = false;
+                availableLuchadorsHexColor = "FFFFFFFF";
             }
         }
         // Rebuilt every frame as rich text, so _textIndicator needs rich text turned on.
-        _textIndicator.text = "<color=#" + availableGringosHexColor + ">" + availableLuchadors.ToString() + "</color>";
+        _textIndicator.text = "<color=#" + availableLuchadorsHexColor + ">" + availableLuchadors.ToString() + "</color>";
     }
 }

@@ -24,9 +24,9 @@ public class TacoVanMngr : MonoBehaviour {
         public bool showAlert;
          float alertTimer;
 
-         public bool noAvailableGringos = false;
-         Color availableGringosColor;
-         string availableGringosHexColor;
+         public bool noAvailableTacoVans = false;
+         Color availableTacoVansColor;
+         string availableTacoVansHexColor;
          float timerText;
          float tPingPong;
 
@@ -43,8 +43,8 @@ public class TacoVanMngr : MonoBehaviour {
             originalSize = GetComponent<RectTransform>().sizeDelta;
             timerText = 0;
             tPingPong = 0;
-            noAvailableGringos = false;
-            availableGringosHexColor = "FFFFFFFF";
+            noAvailableTacoVans = false;
+            availableTacoVansHexColor = "FFFFFFFF";
         }
 
         // Update is called once per frame
@@ -87,9 +87,9 @@ public class TacoVanMngr : MonoBehaviour {
             }
             else
             {
-                //num available Gringos = 0
+                //num available TacoVans = 0
                 if(availableTacoVans == 0){
-                    noAvailableGringos = true;
+                    noAvailableTacoVans = true;
                     timerText = 0;
                 }
 
@@ -110,7 +110,7 @@ public class TacoVanMngr : MonoBehaviour {
             // A blocked spot fails here, and SpanAreaIsClear raises the alert itself.
             if (!disabled && nextSpanIsTacoVan && SpanAreaIsClear(hit))
             {
-                if (SubGringo())
+                if (SubTacoVan())
                 {
                     // Once the last van is used, disarm at once so the face and indicator do not
                     // stay up with nothing left.
@@ -179,11 +179,11 @@ public class TacoVanMngr : MonoBehaviour {
         /// <summary>
         /// Never lets the count go below zero; an empty count restarts the flash instead.
         /// </summary>
-        public bool SubGringo()
+        public bool SubTacoVan()
         {
             if (availableTacoVans == 0)
             {
-                noAvailableGringos = true;
+                noAvailableTacoVans = true;
                 timerText = 0;
                 return false;
 
@@ -198,7 +198,7 @@ public class TacoVanMngr : MonoBehaviour {
 
         void UpdateText()
         {
-            if (noAvailableGringos)
+            if (noAvailableTacoVans)
             {
                 timerText += Time.deltaTime;
                 // Flashes for blinkDuration (0.8 s), then returns to white.
@@ -206,16 +206,16 @@ public class TacoVanMngr : MonoBehaviour {
                 {
                     // PingPong over 0.18 s, divided by that period, gives 0..1 to blend white to
                     // red and back.
-                    availableGringosColor = Color.Lerp(Color.white, Color.red, (Mathf.PingPong(Time.time, blinkingTime) / blinkingTime));
-                    availableGringosHexColor = ColorUtility.ToHtmlStringRGBA(availableGringosColor);
+                    availableTacoVansColor = Color.Lerp(Color.white, Color.red, (Mathf.PingPong(Time.time, blinkingTime) / blinkingTime));
+                    availableTacoVansHexColor = ColorUtility.ToHtmlStringRGBA(availableTacoVansColor);
 
                 }
                 else
                 {
                     timerText = 0;
                     tPingPong = 0;
-                    noAvailableGringos = false;
-                    availableGringosHexColor = "FFFFFFFF";
+                    noAvailableTacoVans = false;
+                    availableTacoVansHexColor = "FFFFFFFF";
                 }
 
             }
@@ -223,7 +223,7 @@ public class TacoVanMngr : MonoBehaviour {
             if (_textIndicator != null)
             {
                 // The hex is eight-digit RGBA, as the rich-text color tag expects.
-                _textIndicator.text = "<color=#" + availableGringosHexColor + ">" + availableTacoVans.ToString() + "</color>";
+                _textIndicator.text = "<color=#" + availableTacoVansHexColor + ">" + availableTacoVans.ToString() + "</color>";
             }
         }
 
