@@ -92,7 +92,6 @@ public class GringoUpdate : MonoBehaviour
     public ParticleSystem _deadParticle;
 
     // Magnetized
-    GringoUpdate tmpColliderMexie;
     float attackTimer;
 
     float magnetizedTimer;
@@ -158,7 +157,7 @@ public class GringoUpdate : MonoBehaviour
         idle_spanQuestionMarkTimer = 0.0f;
 
         StopAllCoroutines();
-        StartCoroutine(Paraculo_AvoidAgentObstacleConflict());
+        StartCoroutine(AvoidAgentObstacleConflict());
         findWall = StartCoroutine(FindWall());
     }
 
@@ -797,7 +796,7 @@ public class GringoUpdate : MonoBehaviour
     }
 
     // Coroutines
-    IEnumerator Paraculo_ResetFindingPath()
+    IEnumerator ResetFindingPath()
     {
         while (true)
         {
@@ -809,7 +808,7 @@ public class GringoUpdate : MonoBehaviour
     /// Every 0.2 s, if both agent and obstacle are enabled, the unit idles with movement switched
     /// off. Only StopAllCoroutines ends this loop.
     /// </summary>
-    IEnumerator Paraculo_AvoidAgentObstacleConflict()
+    IEnumerator AvoidAgentObstacleConflict()
     {
         while (true)
         {

@@ -13,7 +13,6 @@ public class LevelMngr : MonoBehaviour
     public int currentLevelScore;
     private BE.MobileRTSCam _cam;
     private GameObject _plane;
-    GameObject nuWallPc;
     float borderMultiplier = 1f;
 
     private void Awake()
